@@ -1,0 +1,11 @@
+using UnityEngine;
+
+namespace Welrinor
+{
+	/// <summary>
+	/// Has no behaviour of its own and only marks the object it sits on.
+	/// </summary>
+	public class AndroidOnly : MonoBehaviour {
+
+	}
+}
