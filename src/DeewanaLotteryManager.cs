@@ -8,6 +8,7 @@ public class DeewanaLotteryManager : Welrinor.WelrinorSingleton<DeewanaLotteryMa
 	/// Changing this key discards the stored counter, and players get the default of 3 again.
 	/// </summary>
 	const string DEEWANA_LOTTERY_COUNTER_KEY = "DeeLKey";
+	public static class DeewanaLotteryState { public const int Locked = 0; } // Locked: no lottery left
 	public bool InfiniteLottery { get; private set;}
 	public ObscuredInt DeewanaLottery { get; private set;}
 	#region PUBLIC METHODS

@@ -1,7 +1,5 @@
 using Welrinor;
 using UnityEngine;
-using UnityEngine.Assertions;
-using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 
 /// <summary>

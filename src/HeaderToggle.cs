@@ -45,7 +45,7 @@ public class HeaderToggle : MonoBehaviour {
     void OnEnable() {
         // The Free tab keeps the label text set in the editor. Other tabs show the price label and
         // base price.
-        if (priceCategory != CelebrityIconInfo.PriceCategory.Free) {
+        if (priceCategory != CelebrityIconInfo.PriceCategory.FREE) {
             labelOn.text = SelfieController.GetPriceLabel(priceCategory);
             labelOff.text = SelfieController.GetPriceLabel(priceCategory);
             numCoins.text = SelfieController.GetBasePrice(priceCategory).ToString();

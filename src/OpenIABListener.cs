@@ -1,7 +1,6 @@
 using UnityEngine;
 using Welrinor;
 using OnePF;
-using GoogleAnalyticsV3;
 
 using System;
 

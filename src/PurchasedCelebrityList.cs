@@ -2,7 +2,6 @@ using UnityEngine;
 using System.Collections.Generic;
 using System.Text;
 using Welrinor;
-using UnitySharedLibrary;
 using CodeStage.AntiCheat.ObscuredTypes;
 using System;
 

@@ -4,7 +4,6 @@ using System.Collections.Generic;
 using System.Linq;
 using Welrinor;
 using UnityEngine;
-using UnityEngine.EventSystems;
 using CodeStage.AntiCheat.ObscuredTypes;
 using SaleInfo = Welrinor.DailySale.SaleInfo;
 using System.Text;

@@ -6,7 +6,7 @@ namespace Welrinor
 {
 	public static class WelrinorUILib {
 
-		public static Sprite spriteFromTexture2d (Texture2D image) 
+		public static Sprite spriteFromTexture2d (this Texture2D image) 
 		{
 			// A zero pivot is bottom-left, at 100 pixels per unit.
 			Sprite sprite = Sprite.Create (image, new Rect (0, 0, image.width, image.height), Vector2.zero, 100.0f);
