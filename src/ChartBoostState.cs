@@ -66,7 +66,7 @@ public class ChartboostState : WelrinorSingletonSafe<ChartboostState>
 	/// </summary>
 	public void ShowRewardedVideo (Action toReward)
 	{
-		this.toReward = null;
+		this.toReward = toReward;
 
 		if (!WelrinorSingletonSafe<AdvManager>.Instance.CBInited)
 		{
