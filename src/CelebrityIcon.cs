@@ -10,11 +10,10 @@ public class CelebrityIcon : MonoBehaviour {
 	public Image backgroundImage;
 
 	/// <summary>
-	/// FREE means no discount applies, so the base price is used instead; a discount down to FREE
-	/// therefore cannot take effect.
+	/// NONE means no discount applies, so the base price is used instead.
 	/// </summary>
-	public CelebrityIconInfo.PriceCategory ActualPrice {get{ return finalPrice == CelebrityIconInfo.PriceCategory.FREE ? celebrityIconInfo.price : finalPrice; }}
-	CelebrityIconInfo.PriceCategory finalPrice = CelebrityIconInfo.PriceCategory.FREE; 
+	public CelebrityIconInfo.PriceCategory ActualPrice {get{ return finalPrice == CelebrityIconInfo.PriceCategory.NONE ? celebrityIconInfo.price : finalPrice; }}
+	CelebrityIconInfo.PriceCategory finalPrice = CelebrityIconInfo.PriceCategory.NONE; 
 
 	public CelebrityIconInfo celebrityIconInfo;
 	public Sprite fullImageSprite;
