@@ -117,7 +117,8 @@ namespace Host
 						Say("Usage: wait SECONDS");
 						return;
 					}
-					EngineHost.Run(seconds);
+					for (float end = Time.unscaledTime + seconds - EngineHost.TimeStep * 0.001f; Time.unscaledTime < end && !EngineHost.QuitRequested; )
+						Frame();
 					break;
 				case "click": Click(arg); break;
 				case "toggle": SetToggle(parts); break;
@@ -207,7 +208,14 @@ namespace Host
 		void Frames(int n = FramesAfterCommand)
 		{
 			for (int i = 0; i < n && !EngineHost.QuitRequested; i++)
-				EngineHost.Step();
+				Frame();
+		}
+
+		/// One frame, once the downloads in flight have arrived: game time is simulated and runs ahead of the network.
+		static void Frame()
+		{
+			WWW.WaitForPending(10);
+			EngineHost.Step();
 		}
 
 		/// The named object: exact name first, then a name the game decorated ("deepika[CelebIconInfo]", "deepika [CelebrityImage]"),
