@@ -57,7 +57,7 @@ namespace Host
 
 		/// A launch starts as a new process does: the game's lazily built event tables and its list of active sales
 		/// are empty again (they would otherwise carry over when one process runs several games, as tests do).
-		static void FreshLaunchStatics()
+		public static void FreshLaunchStatics()
 		{
 			foreach (var name in new[] { "playEventState", "purchaseIncreasingEventInfo", "bonusEventInfo" })
 				typeof(CoinEventsManager).GetField(name, BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, null);

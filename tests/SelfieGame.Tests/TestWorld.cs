@@ -26,9 +26,7 @@ namespace SelfieGame.Tests
         {
             EngineHost.Reset(Dir);
             SetStatic(typeof(CoinEventsManager).Assembly.GetType("Welrinor.WelrinorSingletonState"), "quitting", false);
-            SetStatic(typeof(Welrinor.DailySale), "sales", new List<Welrinor.DailySale.SaleInfo>());
-            SetStatic(typeof(CoinEventsManager), "playEventState", null);
-            SetStatic(typeof(CoinEventsManager), "bonusEventInfo", null);
+            Host.Game.FreshLaunchStatics();
             foreach (var f in typeof(OnePF.OpenIABEventManager).GetFields(BindingFlags.Static | BindingFlags.NonPublic))
                 if (typeof(Delegate).IsAssignableFrom(f.FieldType)) f.SetValue(null, null);
         }
