@@ -54,11 +54,13 @@ public class CelebrityIcon : MonoBehaviour {
 	}
 
 	/// <summary>
-	/// Only the first matching sale applies, and a sale that ends does not clear finalPrice or the
-	/// sale badge.
+	/// Starts from no discount; only the first matching active sale applies.
 	/// </summary>
 	public void HandleActiveSalesUpdated ()
 	{
+		finalPrice = CelebrityIconInfo.PriceCategory.NONE;
+		saleImage.SetActive(false);
+		backgroundImage.sprite = WelrinorSingletonScene<PopulateCelebIconGrid>.Instance.GetBgSprite(ActualPrice);
 		foreach(var sale in DailySale.GetActiveSale(DailySale.SaleInfo.Type.ITEM_DISCOUNT)) {
 			if(sale.itemDiscountInfo.itemId == celebrityIconInfo.id) {
 				finalPrice = sale.itemDiscountInfo.discountedPrice;

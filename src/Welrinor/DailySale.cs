@@ -322,14 +322,13 @@ namespace Welrinor
 			return largestSale;
 		}
 		/// <summary>
-		/// The saleType argument is ignored: all ITEM_DISCOUNT sales are returned, including
-		/// inactive and expired ones.
+		/// Returns the active sales of the given type.
 		/// </summary>
 		public static IEnumerable<SaleInfo> GetActiveSale(SaleInfo.Type saleType)
 		{
 			foreach (SaleInfo sale in sales)
 			{
-				if (sale.saleType == SaleInfo.Type.ITEM_DISCOUNT)
+				if (sale.saleType == saleType && sale.IsActive())
 				{
 					yield return sale;
 				}

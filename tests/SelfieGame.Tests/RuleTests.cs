@@ -87,11 +87,12 @@ namespace SelfieGame.Tests
             Assert.Equal(50, DailySale.GetMaxSaleValue(SaleInfo.Type.IN_APP_BONUS));
             Assert.Null(DailySale.GetLargestSale(SaleInfo.Type.ITEM_DISCOUNT));
 
-            var soon = Sale(0, SaleInfo.Type.ITEM_DISCOUNT, 1, 2, "soon");
-            DailySale.Add(soon);
-            DailySale.Add(Sale(0, SaleInfo.Type.ITEM_DISCOUNT, -2, -1, "gone"));
-            DailySale.ClearExpired();
-            Assert.Equal(new[] { soon }, DailySale.GetActiveSale(SaleInfo.Type.ITEM_DISCOUNT).ToArray());
+            var now = Sale(0, SaleInfo.Type.ITEM_DISCOUNT, -1, 1, "now");
+            DailySale.Add(Sale(0, SaleInfo.Type.ITEM_DISCOUNT, 1, 2, "soon"));
+            DailySale.Add(now);
+            DailySale.Add(Sale(0, SaleInfo.Type.ITEM_DISCOUNT, -2, -1, "gone"));             // ended: not returned
+            Assert.Equal(new[] { now }, DailySale.GetActiveSale(SaleInfo.Type.ITEM_DISCOUNT).ToArray());
+            Assert.Equal(50, Assert.Single(DailySale.GetActiveSale(SaleInfo.Type.IN_APP_BONUS)).sale);
             Assert.Equal(3, DailySale.GetMaxSaleValue(SaleInfo.Type.BONUS_MULTIPLIER));
         }
 
