@@ -62,6 +62,10 @@ public class AdvManager : WelrinorSingletonSafe<AdvManager>
         CBInited = true;
         chartboost.SetActive(CBInited);
     }
+    void Start()
+    {
+        InitCB();
+    }
     /// <summary>
     /// Only groups registered here are blocked by ShowingAd. Null and duplicate entries are
     /// ignored.

@@ -92,7 +92,7 @@ public class InPlayAdButton : MonoBehaviour {
 	/// </summary>
 	public void InGameAdShow() {
         inPlayAd.show();
-        GoogleAnalytics.Client.SendEventHit(AdvManager.AnalyticsStrings.InPlay, AdvManager.AnalyticsStrings.InPlayClick, "Chartboost-"+myLocation,-1);				
+        GoogleAnalytics.Client.SendEventHit(AdvManager.AnalyticsStrings.InPlay, AdvManager.AnalyticsStrings.Show, "Chartboost-"+myLocation,-1);				
     }
     public void InGameAdClicked()
     {

@@ -48,8 +48,8 @@ namespace Host
 				baseUrl = Server.BaseUrl;
 			}
 			string configUrl = baseUrl + "/config.json";
-			EngineHost.RegisterLevel(Levels.LoaderLevel, Levels.BuildLoader);
-			EngineHost.RegisterLevel(Levels.MainLevel, () => Levels.BuildMain(configUrl, logging));
+			EngineHost.RegisterLevel(Levels.LoaderLevel, () => Levels.BuildLoader(configUrl));
+			EngineHost.RegisterLevel(Levels.MainLevel, () => Levels.BuildMain(logging));
 			Say("Data: " + DataDir + (offline ? ", offline" : ", server " + baseUrl));
 			EngineHost.LoadLevel(Levels.LoaderLevel);
 			EngineHost.Step();

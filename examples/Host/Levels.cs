@@ -13,9 +13,15 @@ namespace Host
 	{
 		public const string LoaderLevel = "Loader", MainLevel = "Bollywood";
 
-		/// "Loader": the loading screen; Loader fills its progress image and loads the main level.
-		public static void BuildLoader()
+		/// "Loader": the loading screen; Loader fills its progress image and loads the main level. The config is fetched
+		/// here (Loader waits for it on a first launch) by a root object that stays for the main level.
+		public static void BuildLoader(string configUrl)
 		{
+			var config = new GameObject("Config");
+			config.SetActive(false);
+			C<ConfigDownloader>(config).url = configUrl;
+			C<DownloadText>(config);
+			config.SetActive(true);
 			var root = Root("LoaderScene");
 			var progress = Img("Progress", root, "loading_bar");
 			progress.type = Image.Type.Filled;
@@ -25,7 +31,7 @@ namespace Host
 		}
 
 		/// The main level (Loader's LEVEL_NAME): managers, the drawing canvas and every panel, wired as the inspector would.
-		public static void BuildMain(string configUrl, WelrinorLog.LoggingLevel logging)
+		public static void BuildMain(WelrinorLog.LoggingLevel logging)
 		{
 			var root = Root(MainLevel);
 			var prefabs = Off(Make("Prefabs", root));
@@ -41,8 +47,6 @@ namespace Host
 			Add<LocalAnalytics>(m);
 			Add<Setting>(m);
 			Add<Security>(m);
-			Add<ConfigDownloader>(m).url = configUrl;
-			Add<DownloadText>(m);
 			Add<WelrinorQuick>(m);
 			Add<WelrinorEscape>(m);
 			var audio = Add<AudioManager>(m);

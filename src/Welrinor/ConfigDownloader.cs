@@ -41,23 +41,19 @@ namespace Welrinor
 				}
 
 				/// <summary>
-				/// Per kind: an interstitial every Nth time; 0 means never.
+				/// Per kind: an interstitial every Nth time; 0 means never. The counts are kept in
+				/// PlayerPrefs, so they go on across launches.
 				/// </summary>
 				public static int[] Thresholds = new int[4];
-				static int[] counts = new int[4];
 
 				public static bool CanShowInterstitial(INTERSTITIAL_THRESHOLD kind)
 				{
-					int i = (int)kind;
-					if (Thresholds[i] <= 0 || ++counts[i] < Thresholds[i])
+					if (Thresholds[(int)kind] <= 0)
 						return false;
-					counts[i] = 0;
-					return true;
-				}
-
-				internal static void ResetCounts()
-				{
-					counts = new int[4];
+					string key = "InterstitialCount" + kind;
+					int count = PlayerPrefs.GetInt(key, 0) + 1;
+					PlayerPrefs.SetInt(key, count < Thresholds[(int)kind] ? count : 0);
+					return count >= Thresholds[(int)kind];
 				}
 			}
 
@@ -99,7 +95,6 @@ namespace Welrinor
 		void Awake()
 		{
 			base.Awake();
-			Config.Advertisements.ResetCounts();
 			if (!Apply(PlayerPrefs.GetString(PREFS_KEY, string.Empty)))
 			{
 				Apply("{}");

@@ -331,7 +331,8 @@ namespace SelfieGame.Tests
 		[Fact]
 		public void Job14_Ads_InterstitialAtThresholdHidesGameWithFallbackAndMoreApps()
 		{
-			Launch(offline: false, wait: 5);
+			Launch(offline: false, wait: 8);
+			Assert.DoesNotContain("ShowInterstitial", log);                 // the config's OPEN 2: every second launch
 			var canvas = Get<Canvas>("MainCanvas");
 			AddFreeCeleb();
 			Do("click CelebrityButton", "click salman");
@@ -342,6 +343,8 @@ namespace SelfieGame.Tests
 			Assert.True(canvas.enabled);
 			Do("click MoreAppsButton");
 			Assert.False(canvas.enabled);
+			Launch(offline: false, wait: 8);
+			Assert.Contains("showInterstitial Default", log);
 			// Chartboost has nothing for this device: Unity Ads shows instead.
 			Launch(offline: false, data: NewDir(), wait: 5, before: "device ads chartboost off");
 			AddFreeCeleb();
