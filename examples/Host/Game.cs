@@ -407,6 +407,11 @@ namespace Host
 					sb.Append(((Button)c).IsInteractable() ? " [button]" : " [button, not interactable]");
 				else if (c is Canvas && !((Canvas)c).enabled)
 					sb.Append(" [canvas hidden]");
+				else if (c is AspectRatioFitter)
+				{
+					var size = ((RectTransform)go.transform).rect.size;
+					sb.AppendFormat(CultureInfo.InvariantCulture, " [{0:0}x{1:0}]", size.x, size.y);
+				}
 				else if (c is PhotoEditor)
 				{
 					var t = go.transform;

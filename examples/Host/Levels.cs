@@ -106,12 +106,15 @@ namespace Host
 
 			// Drawing canvas: the photo, the cut-outs on it, the frame, footer buttons, edit buttons and the help overlay.
 			var photo = Make("Photo", draw, typeof(SetAspectRatio)).GetComponent<Image>();
+			photo.GetComponent<AspectRatioFitter>().aspectMode = AspectRatioFitter.AspectMode.FitInParent;
 			var cutouts = Make("CelebrityImages", draw);
 			var frame = Img("Frame", draw, "frame1", false);
+			C<SetTargetAspectRatio>(frame.gameObject).targetImage = photo;
+			frame.GetComponent<AspectRatioFitter>().aspectMode = AspectRatioFitter.AspectMode.FitInParent;
 			var watermark = Off(Img("Watermark", draw, "watermark").gameObject);
 			var footer = Make("Footer", draw);
 			var import = Btn("ImportPhotoButton", footer, "Photo");
-			var importPhoto = Set(C<ImportPhoto>(import.gameObject), "imageToSet", photo, "importButtonToDisable", import);
+			var importPhoto = Set(C<ImportPhoto>(import.gameObject), "imageToSet", photo, "importButtonToDisable", import, "framePhotoRatio", frame.GetComponent<SetTargetAspectRatio>());
 			Wire(import.onClick, importPhoto, "ImportFromGallery");
 			Btn("CameraButton", footer, "Camera", importPhoto, "ImportFromCamera");
 			Btn("CelebrityButton", footer, "Celebrity", celebPanel, "SetActive", true, draw, "SetActive", false, audio, "PlaneOpen");

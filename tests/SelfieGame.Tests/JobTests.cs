@@ -220,9 +220,11 @@ namespace SelfieGame.Tests
 		{
 			Launch();
 			string gallery = Path.Combine(dir, "Gallery");
-			Do("click SelfieButton", "wait 2");
+			Do("pick " + Picture("tall.png", 300, 900), "click ImportPhotoButton", "wait 1", "click SelfieButton", "wait 2");
 			Assert.True(Shown("ScreenshotImage"));
-			Assert.NotNull(Get<Image>("ScreenshotImage").sprite);
+			var shot = Get<Image>("ScreenshotImage").sprite.rect;                // the frame follows the picture's shape
+			Assert.Equal(1280, shot.height);
+			Assert.InRange(shot.width, 426, 427);
 			Assert.Equal(1, LocalAnalytics.Instance.GetAppNumTimesLevelPlayed());
 			Assert.Single(Directory.GetFiles(gallery, "*.png"));
 			Assert.False(Shown("SaveButton"));
