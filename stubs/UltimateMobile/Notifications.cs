@@ -1,6 +1,8 @@
-// Stand-in for Stan's Ultimate Mobile / Android Native notifications: UM_NotificationController, AndroidNotificationManager (pending list, toasts), GoogleCloudMessageService. A plain stand-in, no device.
+// Stand-in for Stan's Ultimate Mobile / Android Native notifications: UM_NotificationController, AndroidNotificationManager (pending notifications kept in the data folder, toasts), GoogleCloudMessageService. A plain stand-in, no device.
 using System;
 using System.Collections.Generic;
+using System.IO;
+using System.Text.Json;
 using UnityEngine;
 
 public class LocalNotificationTemplate
@@ -24,40 +26,48 @@ public class AndroidNotificationBuilder
 
 public class AndroidNotificationManager : SA_Singleton<AndroidNotificationManager>
 {
-	/// Host/test records (they outlive a restart of the game, as the device keeps them): scheduled notifications not cancelled, toasts shown.
-	public static readonly List<LocalNotificationTemplate> Pending = new List<LocalNotificationTemplate>();
+	/// Host/test record of the toasts shown.
 	public static readonly List<string> Toasts = new List<string>();
 	/// Host hook: the notification the app was launched from (-1: a plain launch); reported once per start.
 	public static int LaunchNotificationId = -1;
-	static int lastId;
+
+	/// The device's side, kept as a phone keeps it until a notification is cancelled: the scheduled notifications and the last id.
+	class Store { public List<LocalNotificationTemplate> pending = new List<LocalNotificationTemplate>(); public int lastId; }
+	static readonly JsonSerializerOptions Fields = new JsonSerializerOptions { IncludeFields = true };
+	Store store;
+	string StorePath { get { return Path.Combine(Application.persistentDataPath, "notifications.json"); } }
+
+	void Awake()
+	{
+		store = File.Exists(StorePath) ? JsonSerializer.Deserialize<Store>(File.ReadAllText(StorePath), Fields) : new Store();
+	}
+
+	void Keep() { File.WriteAllText(StorePath, JsonSerializer.Serialize(store, Fields)); }
 
 	public event Action<int> OnNotificationIdLoaded = delegate { };
 
-	public int GetNextId { get { return ++lastId; } }
+	public int GetNextId { get { store.lastId++; Keep(); return store.lastId; } }
 
 	public int ScheduleLocalNotification(AndroidNotificationBuilder b)
 	{
-		Pending.RemoveAll(n => n.id == b.Id);
-		Pending.Add(new LocalNotificationTemplate { id = b.Id, delay = b.Time, title = b.Title, message = b.Message, sound = b.SoundName, icon = b.IconName, largeIcon = b.LargeIcon, fireDate = DateTime.Now.AddSeconds(b.Time) });
+		store.pending.RemoveAll(n => n.id == b.Id);
+		store.pending.Add(new LocalNotificationTemplate { id = b.Id, delay = b.Time, title = b.Title, message = b.Message, sound = b.SoundName, icon = b.IconName, largeIcon = b.LargeIcon, fireDate = DateTime.Now.AddSeconds(b.Time) });
+		Keep();
 		Debug.Log("[AndroidNotificationManager] scheduled #" + b.Id + " in " + b.Time + " s: " + b.Title + " - " + b.Message);
 		return b.Id;
 	}
 
-	public void CancelLocalNotification(int id)
-	{
-		if (Pending.RemoveAll(n => n.id == id) > 0) Debug.Log("[AndroidNotificationManager] cancelled #" + id);
-	}
-
 	public void CancelAllLocalNotifications()
 	{
-		Debug.Log("[AndroidNotificationManager] cancelled all (" + Pending.Count + ")");
-		Pending.Clear();
+		Debug.Log("[AndroidNotificationManager] cancelled all (" + store.pending.Count + ")");
+		store.pending.Clear();
+		Keep();
 	}
 
 	/// includeAll false leaves out those whose time has passed.
 	public List<LocalNotificationTemplate> LoadPendingNotifications(bool includeAll)
 	{
-		return Pending.FindAll(n => includeAll || n.fireDate > DateTime.Now);
+		return store.pending.FindAll(n => includeAll || n.fireDate > DateTime.Now);
 	}
 
 	public void LocadAppLaunchNotificationId()

@@ -22,7 +22,6 @@ namespace SelfieGame.Tests
 		public JobTests()
 		{
 			dir = NewDir();
-			AndroidNotificationManager.Pending.Clear();
 		}
 
 		string NewDir()
@@ -379,14 +378,21 @@ namespace SelfieGame.Tests
 		[Fact]
 		public void Job16_Notifications_ScheduledLaunchReportedNoneWhenOff()
 		{
+			Launch(wait: 25);
+			var pending = AndroidNotificationManager.instance.LoadPendingNotifications(true);
+			Assert.Contains(pending, n => n.message.Contains("is now FREE"));
+			Assert.Contains(pending, n => n.delay > 600000);
+			var third = pending.Single(n => n.id == 3);
+			// The device kept them: launched from #3, the game finds it and reports it, then schedules anew.
 			Launch(wait: 25, before: "device notification 3");
 			Assert.Contains("Opened application from notification ID: 3", log);
+			Assert.Contains("event\tNotifications\t" + third.title + "\t" + third.message, log);
+			Assert.Contains("cancelled all (" + pending.Count + ")", log);
+			Assert.Contains("scheduled #" + (pending.Count + 1) + " ", log);
 			Assert.Contains("[Success]Saved parse installation id", log);
-			Assert.Contains(AndroidNotificationManager.Pending, n => n.message.Contains("is now FREE"));
-			Assert.Contains(AndroidNotificationManager.Pending, n => n.delay > 600000);
 			Do("click SettingsButton", "toggle Setting_Notification off");
 			Launch(wait: 25);
-			Assert.Empty(AndroidNotificationManager.Pending);
+			Assert.Empty(AndroidNotificationManager.instance.LoadPendingNotifications(true));
 			Assert.DoesNotContain("scheduled #", log);
 		}
 
