@@ -4,7 +4,6 @@ using System.Collections.Generic;
 using System.Globalization;
 using System.IO;
 using System.Linq;
-using System.Reflection;
 using System.Text;
 using System.Text.Json;
 using CodeStage.AntiCheat.Detectors;
@@ -36,7 +35,6 @@ namespace Host
 		{
 			DataDir = Path.GetFullPath(dataDir);
 			EngineHost.Reset(DataDir);
-			FreshLaunchStatics();
 			EngineHost.Logged += Capture;
 			EngineHost.ResourcesPath = Path.GetFullPath(resources ?? Path.Combine(AppContext.BaseDirectory, "Resources"));
 			EngineHost.InternetReachable = !offline;
@@ -53,15 +51,6 @@ namespace Host
 			Say("Data: " + DataDir + (offline ? ", offline" : ", server " + baseUrl));
 			EngineHost.LoadLevel(Levels.LoaderLevel);
 			EngineHost.Step();
-		}
-
-		/// A launch starts as a new process does: the game's lazily built event tables and its list of active sales
-		/// are empty again (they would otherwise carry over when one process runs several games, as tests do).
-		public static void FreshLaunchStatics()
-		{
-			foreach (var name in new[] { "playEventState", "purchaseIncreasingEventInfo", "bonusEventInfo" })
-				typeof(CoinEventsManager).GetField(name, BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, null);
-			((System.Collections.IList)typeof(DailySale).GetField("sales", BindingFlags.Static | BindingFlags.NonPublic).GetValue(null)).Clear();
 		}
 
 		void Capture(string line)

@@ -12,7 +12,7 @@ namespace Welrinor
 		static T instance;
 
 		/// <summary>
-		/// Set by OnApplicationQuit of any singleton, cleared when a singleton awakes again.
+		/// Set by OnApplicationQuit of any singleton.
 		/// </summary>
 		protected static bool IsQuitting
 		{
@@ -56,7 +56,6 @@ namespace Welrinor
 
 		protected void Awake()
 		{
-			WelrinorSingletonState.quitting = false;
 			if (instance != null && instance != this && KeepAcrossLevels)
 			{
 				WelrinorLog.Warn("Duplicate singleton " + typeof(T).Name + " destroyed", this);

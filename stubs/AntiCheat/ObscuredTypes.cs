@@ -10,40 +10,20 @@ namespace CodeStage.AntiCheat.ObscuredTypes
 		public static void SetNewCryptoKey(int newKey) { }
 		public static implicit operator ObscuredInt(int v) { return new ObscuredInt { value = v }; }
 		public static implicit operator int(ObscuredInt v) { return v.value; }
-		public static ObscuredInt operator ++(ObscuredInt v) { return v.value + 1; }
-		public static ObscuredInt operator --(ObscuredInt v) { return v.value - 1; }
 		public bool Equals(ObscuredInt other) { return value == other.value; }
 		public override bool Equals(object obj) { return obj is ObscuredInt o && Equals(o); }
 		public override int GetHashCode() { return value.GetHashCode(); }
 		public override string ToString() { return value.ToString(); }
 	}
 
-	[Serializable]
-	public struct ObscuredLong : IEquatable<ObscuredLong>
+	public struct ObscuredLong
 	{
-		long value;
 		public static void SetNewCryptoKey(long newKey) { }
-		public static implicit operator ObscuredLong(long v) { return new ObscuredLong { value = v }; }
-		public static implicit operator long(ObscuredLong v) { return v.value; }
-		public static ObscuredLong operator ++(ObscuredLong v) { return v.value + 1; }
-		public static ObscuredLong operator --(ObscuredLong v) { return v.value - 1; }
-		public bool Equals(ObscuredLong other) { return value == other.value; }
-		public override bool Equals(object obj) { return obj is ObscuredLong o && Equals(o); }
-		public override int GetHashCode() { return value.GetHashCode(); }
-		public override string ToString() { return value.ToString(); }
 	}
 
-	[Serializable]
-	public struct ObscuredFloat : IEquatable<ObscuredFloat>
+	public struct ObscuredFloat
 	{
-		float value;
 		public static void SetNewCryptoKey(int newKey) { }
-		public static implicit operator ObscuredFloat(float v) { return new ObscuredFloat { value = v }; }
-		public static implicit operator float(ObscuredFloat v) { return v.value; }
-		public bool Equals(ObscuredFloat other) { return value.Equals(other.value); }
-		public override bool Equals(object obj) { return obj is ObscuredFloat o && Equals(o); }
-		public override int GetHashCode() { return value.GetHashCode(); }
-		public override string ToString() { return value.ToString(); }
 	}
 
 	[Serializable]
@@ -64,7 +44,6 @@ namespace CodeStage.AntiCheat.ObscuredTypes
 	public sealed class ObscuredString : IEquatable<ObscuredString>
 	{
 		string value;
-		public static void SetNewCryptoKey(string newKey) { }
 		public static implicit operator ObscuredString(string v) { return v == null ? null : new ObscuredString { value = v }; }
 		public static implicit operator string(ObscuredString v) { return v?.value; }
 		public static ObscuredString operator +(ObscuredString a, ObscuredString b) { return (a?.value ?? "") + (b?.value ?? ""); }

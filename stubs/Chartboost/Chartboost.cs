@@ -9,12 +9,12 @@ namespace ChartboostSDK
 {
 	public class Chartboost : MonoBehaviour
 	{
-		// Host/test settings: game seconds until a cache request is answered, and how long a shown ad stays on screen.
-		public static float CacheDelay = 0.5f, ShowDuration = 3f;
+		// Game seconds until a cache request is answered, and how long a shown ad stays on screen.
+		const float CacheDelay = 0.5f, ShowDuration = 3f;
 		// Host/test setting: false makes every load fail with NoAdFound (no fill); loads also fail while offline.
 		public static bool AdsAvailable = true;
-		// Host/test setting: the reward reported by didCompleteRewardedVideo.
-		public static int VideoReward = 10;
+		// The reward reported by didCompleteRewardedVideo.
+		const int VideoReward = 10;
 
 		public static event Action<CBLocation> didCacheInterstitial, didDisplayInterstitial, didDismissInterstitial, didCloseInterstitial, didClickInterstitial;
 		public static event Action<CBLocation, CBImpressionError> didFailToLoadInterstitial;

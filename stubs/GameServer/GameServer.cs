@@ -1,6 +1,5 @@
 // Stand-in for the game's server: serves the files of GameServer/www over HTTP on 127.0.0.1 at a port from a setting. A plain stand-in.
 using System;
-using System.Collections.Concurrent;
 using System.IO;
 using System.Net;
 using System.Net.Sockets;
@@ -18,8 +17,6 @@ namespace GameServerStub
 		public int Port { get; private set; }
 		public string Root { get; private set; }
 		public string BaseUrl { get { return "http://127.0.0.1:" + Port; } }
-		/// Every request served, as "GET /config.json 200".
-		public readonly ConcurrentQueue<string> Requests = new ConcurrentQueue<string>();
 
 		/// The port the host uses: SELFIE_SERVER_PORT, else DefaultPort.
 		public static int PortFromEnvironment()
@@ -78,7 +75,6 @@ namespace GameServerStub
 			if (c.Request.HttpMethod != "HEAD") c.Response.OutputStream.Write(body, 0, body.Length);
 			c.Response.Close();
 			string line = c.Request.HttpMethod + " " + c.Request.Url.AbsolutePath + " " + c.Response.StatusCode;
-			Requests.Enqueue(line);
 			Console.WriteLine("[GameServer] " + line);
 		}
 

@@ -7,8 +7,6 @@ public enum LeanTweenType { notUsed, linear }
 
 public class LTDescr
 {
-	static int lastId;
-	public readonly int id = ++lastId;
 	public GameObject gameObject;
 	internal float time, passed, from, to, keepX, keepZ;
 	internal bool rotateY, started, done;

@@ -62,15 +62,9 @@ namespace SimpleJSON
 			}
 		}
 
-		public int AsInt { get { double d; return double.TryParse(Value, NumberStyles.Float, CultureInfo.InvariantCulture, out d) ? (int)d : 0; } }
-		public float AsFloat { get { float f; return float.TryParse(Value, NumberStyles.Float, CultureInfo.InvariantCulture, out f) ? f : 0f; } }
-		public bool AsBool { get { bool b; return bool.TryParse(Value, out b) ? b : !string.IsNullOrEmpty(Value); } }
-		public JSONArray AsArray { get { return this as JSONArray; } }
-		public JSONClass AsObject { get { return this as JSONClass; } }
 
 		public override string ToString() { return Missing ? "" : n.ToJsonString(); }
 
-		public static implicit operator string(JSONNode d) { return d == null ? null : d.Value; }
 
 		public static bool operator ==(JSONNode a, object b)
 		{
@@ -90,7 +84,6 @@ namespace SimpleJSON
 	public class JSONClass : JSONNode, IEnumerable<KeyValuePair<string, JSONNode>>
 	{
 		internal JSONClass(JsonNode n) : base(n) { }
-		public IEnumerable<string> Keys { get { return ((JsonObject)n).Select(kv => kv.Key); } }
 		public IEnumerator<KeyValuePair<string, JSONNode>> GetEnumerator()
 		{
 			foreach (var kv in (JsonObject)n) yield return new KeyValuePair<string, JSONNode>(kv.Key, Wrap(kv.Value));

@@ -1,4 +1,4 @@
-// Stand-in for Stan's Ultimate Mobile / Android Native notifications: UM_NotificationController, AndroidNotificationManager (pending notifications kept in the data folder, toasts), GoogleCloudMessageService. A plain stand-in, no device.
+// Stand-in for Stan's Ultimate Mobile / Android Native notifications: UM_NotificationController, AndroidNotificationManager (pending notifications kept in the data folder, toasts logged), GoogleCloudMessageService. A plain stand-in, no device.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -26,8 +26,6 @@ public class AndroidNotificationBuilder
 
 public class AndroidNotificationManager : SA_Singleton<AndroidNotificationManager>
 {
-	/// Host/test record of the toasts shown.
-	public static readonly List<string> Toasts = new List<string>();
 	/// Host hook: the notification the app was launched from (-1: a plain launch); reported once per start.
 	public static int LaunchNotificationId = -1;
 
@@ -79,7 +77,6 @@ public class AndroidNotificationManager : SA_Singleton<AndroidNotificationManage
 
 	public void ShowToastNotification(string text)
 	{
-		Toasts.Add(text);
 		Debug.Log("[Toast] " + text);
 	}
 }
@@ -92,11 +89,6 @@ public class UM_PushRegistrationResult : UM_BaseResult
 
 public class UM_NotificationController : SA_Singleton<UM_NotificationController>
 {
-	/// Host hook: whether push registration succeeds.
-	public static bool PushAvailable = true;
-	/// Host/test record of native popups (title: message).
-	public static readonly List<string> Popups = new List<string>();
-
 	public event Action<UM_PushRegistrationResult> OnPushIdLoaded = delegate { };
 
 	public void CancelAllLocalNotifications() { AndroidNotificationManager.instance.CancelAllLocalNotifications(); }
@@ -104,19 +96,14 @@ public class UM_NotificationController : SA_Singleton<UM_NotificationController>
 	/// The device's push id: made once per data folder and kept in PlayerPrefs.
 	public void RetrieveDevicePushId()
 	{
-		string id = null;
-		if (PushAvailable)
-		{
-			id = PlayerPrefs.GetString("UM_PushId", "");
-			if (id == "") { id = "local-" + Guid.NewGuid().ToString("N"); PlayerPrefs.SetString("UM_PushId", id); }
-		}
-		Debug.Log("[UM_NotificationController] push id: " + (id ?? "registration failed"));
+		string id = PlayerPrefs.GetString("UM_PushId", "");
+		if (id == "") { id = "local-" + Guid.NewGuid().ToString("N"); PlayerPrefs.SetString("UM_PushId", id); }
+		Debug.Log("[UM_NotificationController] push id: " + id);
 		Later(0, () => OnPushIdLoaded(new UM_PushRegistrationResult(id)));
 	}
 
 	public void ShowNotificationPoup(string title, string message)
 	{
-		Popups.Add(title + ": " + message);
 		Debug.Log("[Popup] " + title + ": " + message);
 	}
 }

@@ -24,7 +24,6 @@ public abstract class SA_Singleton<T> : MonoBehaviour where T : MonoBehaviour
 		}
 	}
 
-	public static T Instance { get { return instance; } }
 	public static bool HasInstance { get { return !IsDestroyed; } }
 	public static bool IsDestroyed { get { return _instance == null; } }
 

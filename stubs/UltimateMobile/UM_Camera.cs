@@ -1,6 +1,5 @@
-// Stand-in for Stan's Ultimate Mobile: UM_Camera (picker reads the file the host chose, gallery saves PNGs) and UM_ShareUtility (logs and keeps shares). A plain stand-in, no device.
+// Stand-in for Stan's Ultimate Mobile: UM_Camera (picker reads the file the host chose, gallery saves PNGs) and UM_ShareUtility (logs each share with the image it saves). A plain stand-in, no device.
 using System;
-using System.Collections.Generic;
 using System.IO;
 using UnityEngine;
 
@@ -71,12 +70,6 @@ public class UM_Camera : SA_Singleton<UM_Camera>
 
 public static class UM_ShareUtility
 {
-	public class Record { public string Kind, Caption, Message, Recipients, ImagePath; }
-
-	/// Host/test record of every share and mail, oldest first.
-	public static readonly List<Record> Shares = new List<Record>();
-	public static Record LastShare { get { return Shares.Count == 0 ? null : Shares[Shares.Count - 1]; } }
-
 	public static void ShareMedia(string caption, string message, Texture2D texture) { Keep("Share", caption, message, null, texture); }
 	public static void FacebookShare(string message, Texture2D texture) { Keep("Facebook", null, message, null, texture); }
 	public static void TwitterShare(string message, Texture2D texture) { Keep("Twitter", null, message, null, texture); }
@@ -84,9 +77,7 @@ public static class UM_ShareUtility
 
 	static void Keep(string kind, string caption, string message, string recipients, Texture2D texture)
 	{
-		var r = new Record { Kind = kind, Caption = caption, Message = message, Recipients = recipients };
-		if (texture != null) r.ImagePath = UM_Files.SavePng("Shared", kind, texture);
-		Shares.Add(r);
-		Debug.Log("[UM_ShareUtility] " + kind + (recipients != null ? " to " + recipients : "") + (caption != null ? " \"" + caption + "\"" : "") + ": " + message + " | image: " + (r.ImagePath ?? "none"));
+		string imagePath = texture == null ? null : UM_Files.SavePng("Shared", kind, texture);
+		Debug.Log("[UM_ShareUtility] " + kind + (recipients != null ? " to " + recipients : "") + (caption != null ? " \"" + caption + "\"" : "") + ": " + message + " | image: " + (imagePath ?? "none"));
 	}
 }

@@ -1,5 +1,4 @@
-// Stand-in for Stan's Ultimate Mobile: UM_GameServiceManager (sign-in connects a local player; achievements, scores and shown screens are recorded). A plain stand-in, no game service.
-using System;
+// Stand-in for Stan's Ultimate Mobile: UM_GameServiceManager (sign-in connects a local player; achievements kept, scores and shown screens logged). A plain stand-in, no game service.
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -15,16 +14,10 @@ public class GameServicePlayerTemplate
 public class UM_GameServiceManager : SA_Singleton<UM_GameServiceManager>
 {
 	/// Game seconds from Connect until connected (the account chooser's time).
-	public static float ConnectDelay = 0.5f;
+	const float ConnectDelay = 0.5f;
 
-	/// Records of the service side (they outlive a restart of the game): unlocked achievements, submitted scores, screens shown.
-	public static readonly List<string> UnlockedAchievements = new List<string>();
-	public static readonly List<KeyValuePair<string, long>> SubmittedScores = new List<KeyValuePair<string, long>>();
-	public static readonly List<string> ShownUI = new List<string>();
-
-	public static event Action OnPlayerConnected = delegate { };
-	public static event Action OnPlayerDisconnected = delegate { };
-	public static event Action<UM_ConnectionState> OnConnectionStateChanged = delegate { };
+	/// The service side's achievements (they outlive a restart of the game).
+	static readonly List<string> UnlockedAchievements = new List<string>();
 
 	public UM_ConnectionState ConnectionSate { get; private set; }
 	public bool IsConnected { get { return ConnectionSate == UM_ConnectionState.CONNECTED; } }
@@ -38,23 +31,13 @@ public class UM_GameServiceManager : SA_Singleton<UM_GameServiceManager>
 		{
 			player = new GameServicePlayerTemplate("local-player", "Local Player");
 			SetState(UM_ConnectionState.CONNECTED);
-			OnPlayerConnected();
 		});
-	}
-
-	public void Disconnect()
-	{
-		if (ConnectionSate != UM_ConnectionState.CONNECTED) return;
-		player = null;
-		SetState(UM_ConnectionState.DISCONNECTED);
-		OnPlayerDisconnected();
 	}
 
 	void SetState(UM_ConnectionState s)
 	{
 		ConnectionSate = s;
 		Debug.Log("[UM_GameServiceManager] " + s);
-		OnConnectionStateChanged(s);
 	}
 
 	public void ShowAchievementsUI() { Show("achievements"); }
@@ -63,7 +46,6 @@ public class UM_GameServiceManager : SA_Singleton<UM_GameServiceManager>
 	void Show(string what)
 	{
 		if (!IsConnected) { Debug.Log("[UM_GameServiceManager] not connected: " + what + " not shown"); return; }
-		ShownUI.Add(what);
 		Debug.Log("[UM_GameServiceManager] showing " + what + " (unlocked: " + string.Join(", ", UnlockedAchievements) + ")");
 	}
 
@@ -80,7 +62,6 @@ public class UM_GameServiceManager : SA_Singleton<UM_GameServiceManager>
 	public void SubmitScore(string leaderboardId, long score)
 	{
 		if (!IsConnected) { Debug.Log("[UM_GameServiceManager] not connected: score not sent"); return; }
-		SubmittedScores.Add(new KeyValuePair<string, long>(leaderboardId, score));
 		Debug.Log("[UM_GameServiceManager] score " + score + " submitted to " + leaderboardId);
 	}
 }

@@ -1,15 +1,10 @@
-// Stand-in for the UniPasteBoard clipboard plug-in: the clipboard is a static string here, and each copy is logged. A plain stand-in.
+// Stand-in for the UniPasteBoard clipboard plug-in: no device clipboard here; each copy is logged. A plain stand-in.
 using UnityEngine;
 
 public static class UniPasteBoard
 {
-	static string text = "";
-
 	public static void SetClipBoardString(string value)
 	{
-		text = value ?? "";
-		Debug.Log("[UniPasteBoard] copied: " + text);
+		Debug.Log("[UniPasteBoard] copied: " + (value ?? ""));
 	}
-
-	public static string GetClipBoardString() { return text; }
 }

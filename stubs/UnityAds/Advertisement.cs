@@ -17,15 +17,14 @@ namespace UnityEngine.Advertisements
 	{
 		[Flags] public enum DebugLevel { NONE = 0, ERROR = 1, WARNING = 2, INFO = 4, DEBUG = 8 }
 
-		// Host/test settings: game seconds from Initialize until zones are ready, and how long a shown ad plays.
-		public static float ReadyDelay = 1f, ShowDuration = 3f;
+		// Game seconds from Initialize until zones are ready, and how long a shown ad plays.
+		const float ReadyDelay = 1f, ShowDuration = 3f;
 		// Host/test setting: false means no fill, so no zone is ever ready; zones are not ready while offline either.
 		public static bool AdsAvailable = true;
 
 		public static DebugLevel debugLevel = DebugLevel.ERROR;
 		public static bool allowPrecache = true;
 		public static bool isSupported { get { return Application.platform == RuntimePlatform.Android; } }
-		public static bool isInitialized { get { return runner != null; } }
 
 		static Runner runner;
 		static float readyAt;

@@ -55,8 +55,6 @@ namespace UnityEngine
             return o;
         }
 
-        public bool Contains(string name) { return name != null && entries.ContainsKey(name); }
-
         /// Frees the bundle; with true the assets loaded from it are destroyed too.
         public void Unload(bool unloadAllLoadedObjects)
         {

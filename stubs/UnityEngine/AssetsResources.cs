@@ -81,7 +81,6 @@ namespace UnityEngine
             return o;
         }
 
-        public static Object Load(string path) { return Load(path, typeof(Object)); }
         public static T Load<T>(string path) where T : Object { return Load(path, typeof(T)) as T; }
 
         public static Object Load(string path, Type systemTypeInstance)
@@ -104,7 +103,6 @@ namespace UnityEngine
 
         /// Every asset of that type in the folder and its subfolders (TextAsset: every file but images).
         public static T[] LoadAll<T>(string path) where T : Object { return LoadAll(path, typeof(T)).Cast<T>().ToArray(); }
-        public static Object[] LoadAll(string path) { return LoadAll(path, typeof(Object)); }
         public static Object[] LoadAll(string path, Type systemTypeInstance)
         {
             if (Root == null) return new Object[0];

@@ -1,9 +1,8 @@
-// Stand-in for the Unity engine (UnityEngine): Texture, Texture2D (real pixels, PNG/JPEG via ImageSharp), Sprite, Material. Not the real engine.
+// Stand-in for the Unity engine (UnityEngine): Texture, Texture2D (real pixels, PNG via ImageSharp), Sprite, Material. Not the real engine.
 using System;
 using System.IO;
 using SixLabors.ImageSharp;
 using SixLabors.ImageSharp.PixelFormats;
-using SixLabors.ImageSharp.Formats.Jpeg;
 
 namespace UnityEngine
 {
@@ -43,14 +42,6 @@ namespace UnityEngine
         static byte B(float v) { return (byte)Math.Round(Math.Clamp(v, 0f, 1f) * 255f); }
         static float F(byte v) { return v / 255f; }
 
-        public Color GetPixel(int x, int y)
-        {
-            x = Math.Clamp(x, 0, Math.Max(0, w - 1)); y = Math.Clamp(y, 0, Math.Max(0, h - 1));
-            if (w == 0 || h == 0) return new Color(0, 0, 0, 0);
-            int i = (y * w + x) * 4;
-            return new Color(F(px[i]), F(px[i + 1]), F(px[i + 2]), F(px[i + 3]));
-        }
-
         public void SetPixel(int x, int y, Color c)
         {
             if (x < 0 || y < 0 || x >= w || y >= h) return;
@@ -87,7 +78,6 @@ namespace UnityEngine
         }
 
         public void Apply() { }
-        public void Apply(bool updateMipmaps) { }
 
         /// Decodes PNG/JPEG bytes into this texture (size changes to the image's); false on bad data.
         public bool LoadImage(byte[] data)
@@ -123,16 +113,6 @@ namespace UnityEngine
         public byte[] EncodeToPNG()
         {
             using (var img = ToImage()) using (var ms = new MemoryStream()) { img.SaveAsPng(ms); return ms.ToArray(); }
-        }
-
-        public byte[] EncodeToJPG() { return EncodeToJPG(75); }
-        public byte[] EncodeToJPG(int quality)
-        {
-            using (var img = ToImage()) using (var ms = new MemoryStream())
-            {
-                img.SaveAsJpeg(ms, new JpegEncoder { Quality = Math.Clamp(quality, 1, 100) });
-                return ms.ToArray();
-            }
         }
 
         /// Decodes PNG/JPEG bytes into a new texture, or null when they are no image (stand-in helper).

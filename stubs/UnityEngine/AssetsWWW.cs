@@ -81,7 +81,6 @@ namespace UnityEngine
         public override bool keepWaiting { get { return !done; } }
         public bool isDone { get { return done; } }
         public float progress { get { return _progress; } }
-        public string url { get { return _url; } }
         /// null on success; the reason on failure (for an HTTP error status: "404 Not Found").
         public string error { get { return done ? err : null; } }
         public byte[] bytes { get { return done ? data : new byte[0]; } }
@@ -92,17 +91,6 @@ namespace UnityEngine
                 var b = bytes;
                 int skip = b.Length >= 3 && b[0] == 0xEF && b[1] == 0xBB && b[2] == 0xBF ? 3 : 0;
                 return Encoding.UTF8.GetString(b, skip, b.Length - skip);
-            }
-        }
-
-        /// A new texture of the downloaded image each call (8x8 blank texture when the bytes are no image, as Unity's placeholder).
-        public Texture2D texture
-        {
-            get
-            {
-                var t = new Texture2D(8, 8);
-                if (done && t.LoadImage(data)) t.name = Path.GetFileNameWithoutExtension(new Uri(_url).LocalPath);
-                return t;
             }
         }
 

@@ -19,9 +19,6 @@ public abstract class UnityEventBase
     public void AddPersistentListener(Object target, string methodName, object argument = null)
         => m_Persistent.Add(new Persistent { target = target, method = methodName, argument = argument });
     public int GetPersistentEventCount() => m_Persistent.Count;
-    public Object GetPersistentTarget(int index) => m_Persistent[index].target;
-    public string GetPersistentMethodName(int index) => m_Persistent[index].method;
-    public void RemoveAllListeners() => m_Runtime.Clear();
     protected void AddDelegate(Delegate d) { if (d != null) m_Runtime.Add(d); }
     protected void RemoveDelegate(Delegate d) { int i = m_Runtime.LastIndexOf(d); if (i >= 0) m_Runtime.RemoveAt(i); }
 

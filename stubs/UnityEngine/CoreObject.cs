@@ -17,7 +17,6 @@ public class Object
     internal virtual string GetName() => m_Name;
     internal virtual void SetName(string v) => m_Name = v ?? "";
     public string name { get => GetName(); set => SetName(value); }
-    public int GetInstanceID() => m_Id;
     public override string ToString() => name + " (" + GetType().FullName + ")";
 
     // Unity null semantics: a destroyed object equals null.
@@ -30,18 +29,15 @@ public class Object
 
     public static void Destroy(Object obj) => Destroy(obj, 0f);
     public static void Destroy(Object obj, float t) { if (Alive(obj)) Engine.s_PendingDestroy.Add((obj, Time.time + Math.Max(0, t))); }
-    public static void DestroyImmediate(Object obj) => Engine.DestroyNow(obj);
     public static void DestroyImmediate(Object obj, bool allowDestroyingAssets) => Engine.DestroyNow(obj);
     public static void DontDestroyOnLoad(Object target)
     {
         GameObject go = target as GameObject ?? (target as Component)?.gameObject;
         if (go != null) go.transform.root.gameObject.m_DontDestroy = true;
     }
-    public static Object Instantiate(Object original) => Engine.Clone(original, false, default, default);
     public static Object Instantiate(Object original, Vector3 position, Quaternion rotation) => Engine.Clone(original, true, position, rotation);
     public static T Instantiate<T>(T original) where T : Object => (T)Engine.Clone(original, false, default, default);
     public static Object FindObjectOfType(Type type) => FindObjectsOfType(type).FirstOrDefault();
-    public static T FindObjectOfType<T>() where T : Object => (T)FindObjectOfType(typeof(T));
     public static T[] FindObjectsOfType<T>() where T : Object => FindObjectsOfType(typeof(T)).Cast<T>().ToArray();
     // Active objects only (as Unity): components of GameObjects active in the hierarchy, or the GameObjects themselves.
     public static Object[] FindObjectsOfType(Type type)
@@ -102,13 +98,8 @@ public sealed class GameObject : Object
 
     public Component GetComponent(Type type) => m_Components.FirstOrDefault(c => type.IsInstanceOfType(c));
     public T GetComponent<T>() => (T)(object)GetComponent(typeof(T));
-    public Component[] GetComponents(Type type) => m_Components.Where(c => type.IsInstanceOfType(c)).ToArray();
     public T[] GetComponents<T>() => m_Components.OfType<T>().ToArray();
-    public Component GetComponentInChildren(Type type) => GetComponentInChildren(type, false);
-    public Component GetComponentInChildren(Type type, bool includeInactive) => GetComponentsInChildren(type, includeInactive).FirstOrDefault();
     public T GetComponentInChildren<T>() => GetComponentsInChildren<T>(false).FirstOrDefault();
-    public T GetComponentInChildren<T>(bool includeInactive) => GetComponentsInChildren<T>(includeInactive).FirstOrDefault();
-    public Component[] GetComponentsInChildren(Type type) => GetComponentsInChildren(type, false);
     public Component[] GetComponentsInChildren(Type type, bool includeInactive) { var r = new List<Component>(); Collect(type, includeInactive, r); return r.ToArray(); }
     public T[] GetComponentsInChildren<T>() => GetComponentsInChildren<T>(false);
     public T[] GetComponentsInChildren<T>(bool includeInactive) => GetComponentsInChildren(typeof(T), includeInactive).Cast<T>().ToArray();
@@ -121,7 +112,6 @@ public sealed class GameObject : Object
 
     public void SendMessage(string methodName) => SendMessage(methodName, null, SendMessageOptions.RequireReceiver);
     public void SendMessage(string methodName, object value) => SendMessage(methodName, value, SendMessageOptions.RequireReceiver);
-    public void SendMessage(string methodName, SendMessageOptions options) => SendMessage(methodName, null, options);
     public void SendMessage(string methodName, object value, SendMessageOptions options)
     {
         if (!SendMessageCore(methodName, value, value != null) && options == SendMessageOptions.RequireReceiver)
@@ -144,21 +134,6 @@ public sealed class GameObject : Object
     }
 
     // Active objects only; "a/b/c" is a path from a root object.
-    public static GameObject Find(string name)
-    {
-        if (name.Contains('/'))
-        {
-            var parts = name.TrimStart('/').Split(new[] { '/' }, 2);
-            foreach (var go in Engine.s_Objects.ToArray())
-            {
-                if (go.transform.m_Parent != null || go.name != parts[0] || !go.activeInHierarchy) continue;
-                var t = parts.Length > 1 ? go.transform.Find(parts[1]) : go.transform;
-                if (t != null && t.gameObject.activeInHierarchy) return t.gameObject;
-            }
-            return null;
-        }
-        return Engine.s_Objects.FirstOrDefault(go => go.name == name && go.activeInHierarchy);
-    }
 }
 
 public class Component : Object
@@ -169,26 +144,17 @@ public class Component : Object
     public Transform transform => m_GameObject?.transform;
     internal override string GetName() => m_GameObject != null ? m_GameObject.name : base.GetName();
     internal override void SetName(string v) { if (m_GameObject != null) m_GameObject.name = v; else base.SetName(v); }
-    public string tag { get => gameObject.tag; set => gameObject.tag = value; }
     // Unity 4 shortcut properties.
     public AudioSource audio => GetComponent<AudioSource>();
     public GUIText guiText => GetComponent<GUIText>();
     public ParticleSystem particleSystem => GetComponent<ParticleSystem>();
     public Renderer renderer => GetComponent<Renderer>();
-    public Component GetComponent(Type type) => gameObject.GetComponent(type);
     public T GetComponent<T>() => gameObject.GetComponent<T>();
-    public Component[] GetComponents(Type type) => gameObject.GetComponents(type);
     public T[] GetComponents<T>() => gameObject.GetComponents<T>();
-    public Component GetComponentInChildren(Type type) => gameObject.GetComponentInChildren(type);
     public T GetComponentInChildren<T>() => gameObject.GetComponentInChildren<T>();
-    public T GetComponentInChildren<T>(bool includeInactive) => gameObject.GetComponentInChildren<T>(includeInactive);
-    public Component[] GetComponentsInChildren(Type type, bool includeInactive = false) => gameObject.GetComponentsInChildren(type, includeInactive);
     public T[] GetComponentsInChildren<T>() => gameObject.GetComponentsInChildren<T>();
     public T[] GetComponentsInChildren<T>(bool includeInactive) => gameObject.GetComponentsInChildren<T>(includeInactive);
-    public void SendMessage(string methodName) => gameObject.SendMessage(methodName);
     public void SendMessage(string methodName, object value) => gameObject.SendMessage(methodName, value);
-    public void SendMessage(string methodName, object value, SendMessageOptions options) => gameObject.SendMessage(methodName, value, options);
-    public void SendMessage(string methodName, SendMessageOptions options) => gameObject.SendMessage(methodName, options);
 }
 
 public class Behaviour : Component
@@ -221,8 +187,6 @@ public class MonoBehaviour : Behaviour
     }
     // As Unity: a name stops only coroutines started by that name.
     public void StopCoroutine(string methodName) => Engine.StopCoroutines(c => (object)c.m_Owner == this && c.m_Method == methodName);
-    public void StopCoroutine(IEnumerator routine) => Engine.StopCoroutines(c => (object)c.m_Owner == this && c.m_Root == routine);
-    public void StopCoroutine(Coroutine routine) => Engine.StopCoroutines(c => c == routine);
     public void StopAllCoroutines() => Engine.StopCoroutines(c => (object)c.m_Owner == this);
     public void Invoke(string methodName, float time) => Engine.s_Invokes.Add(new Engine.Invocation { owner = this, method = methodName, time = Time.time + time });
     public void CancelInvoke() => Engine.s_Invokes.RemoveAll(i => i.owner == (object)this);

@@ -10,29 +10,23 @@ namespace UnityEngine;
 // Simulated time: advanced by EngineHost.Step, never by the wall clock.
 public static class Time
 {
-    static float s_Time, s_Unscaled, s_Delta, s_UnscaledDelta, s_Scale = 1;
+    static float s_Time, s_Unscaled, s_Delta, s_UnscaledDelta;
     static int s_Frame;
-    internal static void Reset() { s_Time = s_Unscaled = 0; s_Frame = 0; s_Scale = 1; s_UnscaledDelta = EngineHost.TimeStep; s_Delta = s_UnscaledDelta; }
-    internal static void BeginFrame(float step) { s_Frame++; s_UnscaledDelta = step; s_Delta = step * s_Scale; }
+    internal static void Reset() { s_Time = s_Unscaled = 0; s_Frame = 0; s_UnscaledDelta = EngineHost.TimeStep; s_Delta = s_UnscaledDelta; }
+    internal static void BeginFrame(float step) { s_Frame++; s_UnscaledDelta = step; s_Delta = step; }
     internal static void EndFrame() { s_Time += s_Delta; s_Unscaled += s_UnscaledDelta; }
     public static float time => s_Time;
     public static float deltaTime => s_Delta;
     public static float unscaledTime => s_Unscaled;
-    public static float unscaledDeltaTime => s_UnscaledDelta;
-    public static float realtimeSinceStartup => s_Unscaled;
-    public static float timeScale { get => s_Scale; set => s_Scale = Math.Max(0, value); }
-    public static float fixedDeltaTime { get; set; } = 0.02f;
-    public static int frameCount => s_Frame;
+    internal static int frameCount => s_Frame;
 }
 
 public static class Application
 {
-    internal static string s_LoadedLevel = "";
     public static string persistentDataPath => EngineHost.s_DataPath;
     public static RuntimePlatform platform => RuntimePlatform.Android;
     public static bool isEditor => false;
     public static bool isMobilePlatform => true;
-    public static string loadedLevelName => s_LoadedLevel;
     public static NetworkReachability internetReachability => EngineHost.InternetReachable ? NetworkReachability.ReachableViaLocalAreaNetwork : NetworkReachability.NotReachable;
     public static SystemLanguage systemLanguage => SystemLanguage.English;
     public static AsyncOperation LoadLevelAsync(string name) => Engine.LoadAsync(name);
@@ -57,9 +51,7 @@ public static class Debug
     }
     static string Ctx(Object c) => (object)c == null ? "" : " [" + c.name + "]";
     public static void Log(object message) => Write("" + message);
-    public static void Log(object message, Object context) => Write(message + Ctx(context));
     public static void LogWarning(object message) => Write("Warning: " + message);
-    public static void LogWarning(object message, Object context) => Write("Warning: " + message + Ctx(context));
     public static void LogError(object message) => Write("Error: " + message);
     public static void LogError(object message, Object context) => Write("Error: " + message + Ctx(context));
     public static void LogException(Exception exception) => LogException(exception, null);
@@ -90,7 +82,6 @@ public static class PlayerPrefs
     public static void SetInt(string key, int value) => Set(key, "int", value.ToString(CultureInfo.InvariantCulture));
     public static void SetFloat(string key, float value) => Set(key, "float", value.ToString("R", CultureInfo.InvariantCulture));
     public static void SetString(string key, string value) => Set(key, "string", value ?? "");
-    public static int GetInt(string key) => GetInt(key, 0);
     public static int GetInt(string key, int defaultValue) { var v = Get(key, "int"); return v != null ? int.Parse(v, CultureInfo.InvariantCulture) : defaultValue; }
     public static float GetFloat(string key) => GetFloat(key, 0f);
     public static float GetFloat(string key, float defaultValue) { var v = Get(key, "float"); return v != null ? float.Parse(v, CultureInfo.InvariantCulture) : defaultValue; }
@@ -98,7 +89,6 @@ public static class PlayerPrefs
     public static string GetString(string key, string defaultValue) => Get(key, "string") ?? defaultValue;
     public static bool HasKey(string key) { lock (s_Lock) return s_Values.ContainsKey(key ?? ""); }
     public static void DeleteKey(string key) { lock (s_Lock) { if (s_Values.Remove(key ?? "")) Save(); } }
-    public static void DeleteAll() { lock (s_Lock) { s_Values.Clear(); Save(); } }
     public static void Save()
     {
         lock (s_Lock)
@@ -137,15 +127,7 @@ public static class Input
     internal static void BeginFrame() { s_BackDown = s_BackPending; s_BackPending = false; }
     internal static void EndFrame() { s_BackDown = false; }
     public static bool GetKeyDown(KeyCode key) => key == KeyCode.Escape && s_BackDown;
-    public static bool GetKeyUp(KeyCode key) => false;
-    public static bool GetKey(KeyCode key) => false;
-    public static bool GetMouseButton(int button) => false;
-    public static bool GetMouseButtonDown(int button) => false;
-    public static bool GetMouseButtonUp(int button) => false;
-    public static Vector3 mousePosition => Vector3.zero;
-    public static int touchCount => 0;
     public static Touch[] touches => new Touch[0];
-    public static Touch GetTouch(int index) => throw new ArgumentOutOfRangeException(nameof(index), "Index out of bounds.");
     public static Vector3 acceleration => Vector3.zero;
     public static DeviceOrientation deviceOrientation => DeviceOrientation.Portrait;
 }

@@ -14,7 +14,6 @@ public class Transform : Component, IEnumerable
     internal Quaternion m_LocalRotation = Quaternion.identity;
 
     public Transform parent { get => m_Parent; set => SetParent(value, true); }
-    public void SetParent(Transform p) => SetParent(p, true);
     public void SetParent(Transform p, bool worldPositionStays)
     {
         if (p == m_Parent) return;
@@ -36,19 +35,8 @@ public class Transform : Component, IEnumerable
     internal virtual void OnParentChanged() { }
     public Transform root { get { var t = this; while (t.m_Parent != null) t = t.m_Parent; return t; } }
     public int childCount => m_Children.Count;
-    public Transform GetChild(int index) => m_Children[index];
     public IEnumerator GetEnumerator() => m_Children.ToArray().GetEnumerator();
     public bool IsChildOf(Transform p) { for (var t = this; t != null; t = t.m_Parent) if (t == p) return true; return false; }
-    public Transform Find(string n)
-    {
-        var t = this;
-        foreach (var part in n.Split('/'))
-        {
-            t = t.m_Children.FirstOrDefault(c => c.name == part);
-            if (t == null) return null;
-        }
-        return t;
-    }
 
     public void SetAsLastSibling()
     {
@@ -56,7 +44,6 @@ public class Transform : Component, IEnumerable
     }
 
     public virtual Vector3 localPosition { get => m_LocalPosition; set => m_LocalPosition = value; }
-    public Quaternion localRotation { get => m_LocalRotation; set => m_LocalRotation = value; }
     public Vector3 localScale { get => m_LocalScale; set => m_LocalScale = value; }
     public Vector3 position
     {
@@ -111,7 +98,6 @@ public sealed class RectTransform : Transform
     public Vector2 sizeDelta { get => m_SizeDelta; set => Dim(ref m_SizeDelta, value); }
     public Vector2 anchorMin { get => m_AnchorMin; set => Dim(ref m_AnchorMin, value); }
     public Vector2 anchorMax { get => m_AnchorMax; set => Dim(ref m_AnchorMax, value); }
-    public Vector2 pivot { get => m_Pivot; set => Dim(ref m_Pivot, value); }
     public Rect rect
     {
         get

@@ -10,7 +10,6 @@ public sealed class RequireComponent : Attribute
     public Type m_Type0, m_Type1, m_Type2;
     public RequireComponent(Type t) { m_Type0 = t; }
     public RequireComponent(Type t, Type t1) { m_Type0 = t; m_Type1 = t1; }
-    public RequireComponent(Type t, Type t1, Type t2) { m_Type0 = t; m_Type1 = t1; m_Type2 = t2; }
 }
 [AttributeUsage(AttributeTargets.Field)] public sealed class SerializeField : Attribute { }
 [AttributeUsage(AttributeTargets.Field)] public sealed class HideInInspector : Attribute { }
@@ -28,7 +27,7 @@ public enum TouchPhase { Began, Moved, Stationary, Ended, Canceled }
 
 public struct Touch
 {
-    public int fingerId; public Vector2 position, deltaPosition; public float deltaTime; public int tapCount; public TouchPhase phase;
+    public Vector2 position; public TouchPhase phase;
 }
 public struct Resolution
 {
@@ -39,8 +38,6 @@ public struct Resolution
 public class UnityException : Exception
 {
     public UnityException() { }
-    public UnityException(string message) : base(message) { }
-    public UnityException(string message, Exception inner) : base(message, inner) { }
 }
 public static class StackTraceUtility
 {

@@ -14,7 +14,7 @@ public static class EngineHost
 {
     public static float TimeStep = 0.05f;
     public static string ResourcesPath = Path.Combine(AppContext.BaseDirectory, "Resources");
-    public static int ScreenWidth = 720, ScreenHeight = 1280, SystemMemorySize = 2048;
+    internal const int ScreenWidth = 720, ScreenHeight = 1280, SystemMemorySize = 2048;
     public static bool InternetReachable = true;
     public static bool QuitRequested;
     public static bool HasQuit { get; private set; }
@@ -26,7 +26,7 @@ public static class EngineHost
     {
         foreach (var go in Engine.s_Objects) { go.m_Destroyed = true; foreach (var c in go.m_Components) c.m_Destroyed = true; }
         Engine.s_Objects.Clear(); Engine.s_Coroutines.Clear(); Engine.s_Invokes.Clear(); Engine.s_PendingDestroy.Clear();
-        Engine.s_Loads.Clear(); Engine.s_Levels.Clear(); Application.s_LoadedLevel = "";
+        Engine.s_Loads.Clear(); Engine.s_Levels.Clear();
         Time.Reset(); Input.Reset(); Screen.orientation = ScreenOrientation.Portrait; Random.Reset();
         QuitRequested = false; HasQuit = false;
         s_DataPath = Path.GetFullPath(persistentDataPath);
@@ -37,7 +37,6 @@ public static class EngineHost
     public static void LoadLevel(string name) => Engine.DoLoad(name);
     public static void Step() => Engine.Step();
     // Steps until that much unscaled game time passed (so it also ends while timeScale is 0).
-    public static void Run(float seconds) { float end = Time.unscaledTime + seconds - TimeStep * 0.001f; do Step(); while (Time.unscaledTime < end); }
     public static void Pause(bool paused) => Engine.Broadcast("OnApplicationPause", paused);
     public static void Quit()
     {
@@ -363,7 +362,6 @@ internal static class Engine
     {
         if (!s_Levels.TryGetValue(name, out var build)) { Debug.LogError("Level '" + name + "' (-1) couldn't be loaded because it has not been added to the build settings."); return; }
         foreach (var t in Roots()) if (!t.gameObject.m_DontDestroy) DestroyNow(t.gameObject);
-        Application.s_LoadedLevel = name;
         try { build(); } catch (Exception e) { Debug.LogException(e); }
     }
     // Progress rises over two frames; the third does the load.

@@ -8,7 +8,6 @@ namespace UnityEngine
     public sealed class Camera : Behaviour
     {
         public float orthographicSize = 5f;
-        public bool orthographic = true;
 
         /// The first enabled camera in an active object, one tagged MainCamera first.
         public static Camera main
@@ -22,7 +21,6 @@ namespace UnityEngine
 
         public int pixelWidth { get { return Screen.width; } }
         public int pixelHeight { get { return Screen.height; } }
-        public float aspect { get { return pixelHeight > 0 ? (float)pixelWidth / pixelHeight : 1f; } }
 
         public Vector3 WorldToScreenPoint(Vector3 position)
         {
@@ -31,12 +29,6 @@ namespace UnityEngine
             return new Vector3((position.x - c.x) * k + pixelWidth / 2f, (position.y - c.y) * k + pixelHeight / 2f, position.z - c.z);
         }
 
-        public Vector3 ScreenToWorldPoint(Vector3 position)
-        {
-            float k = 2f * orthographicSize / pixelHeight;
-            Vector3 c = transform.position;
-            return new Vector3((position.x - pixelWidth / 2f) * k + c.x, (position.y - pixelHeight / 2f) * k + c.y, position.z + c.z);
-        }
     }
 
     public sealed class Canvas : Behaviour { }
@@ -44,7 +36,6 @@ namespace UnityEngine
     public class Renderer : Behaviour
     {
         public string sortingLayerName = "Default";
-        public int sortingOrder;
         public Material[] sharedMaterials = new Material[0];
         Material[] instances;
 
@@ -63,10 +54,8 @@ namespace UnityEngine
     public sealed class SpriteRenderer : Renderer
     {
         public Sprite sprite;
-        public Color color = new Color(1, 1, 1, 1);
     }
 
-    public sealed class ParticleSystemRenderer : Renderer { }
 
     public sealed class ParticleSystem : Component { }
 

@@ -12,7 +12,6 @@ namespace UnityEngine.UI
     public abstract class Graphic : MonoBehaviour
     {
         public Color color = new Color(1, 1, 1, 1);
-        public bool raycastTarget = true;
         // CrossFadeAlpha fades the renderer's alpha (not color) over game time.
         float fadeFrom = 1f, fadeTo = 1f, fadeStart, fadeTime;
         bool fadeUnscaled;
@@ -44,7 +43,6 @@ namespace UnityEngine.UI
         Sprite _override;
         float _fill = 1f;
         public Type type;
-        public bool preserveAspect;
 
         /// Shown instead of sprite while set; reads back the sprite shown.
         public Sprite overrideSprite { get { return _override != null ? _override : sprite; } set { _override = value; } }
@@ -53,8 +51,6 @@ namespace UnityEngine.UI
 
     public class RawImage : MaskableGraphic
     {
-        public Texture texture;
-        public Rect uvRect = new Rect(0, 0, 1, 1);
     }
 
     public class TextGenerator
@@ -67,8 +63,7 @@ namespace UnityEngine.UI
         public string text = "";
         public int fontSize = 14;
         public bool resizeTextForBestFit;
-        public int resizeTextMinSize = 10, resizeTextMaxSize = 40;
-        public TextAnchor alignment;
+        public int resizeTextMaxSize = 40;
 
         /// No text layout here: best fit has no box to shrink into, so it uses resizeTextMaxSize; otherwise fontSize.
         public TextGenerator cachedTextGenerator

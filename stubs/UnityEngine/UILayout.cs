@@ -14,7 +14,6 @@ namespace UnityEngine.UI
     {
         public Color effectColor = new Color(0, 0, 0, 0.5f);
         public Vector2 effectDistance = new Vector2(1, -1);
-        public bool useGraphicAlpha = true;
     }
 
     public class Outline : Shadow { }
@@ -22,8 +21,7 @@ namespace UnityEngine.UI
     [RequireComponent(typeof(RectTransform))]
     public class LayoutElement : MonoBehaviour
     {
-        public bool ignoreLayout;
-        public float minWidth = -1, minHeight = -1, preferredWidth = -1, preferredHeight = -1, flexibleWidth = -1, flexibleHeight = -1;
+        public float preferredWidth = -1, preferredHeight = -1;
     }
 
     /// Sizes its RectTransform as Unity's does (no other layout runs): on enable, on a change of mode or ratio,

@@ -89,14 +89,6 @@ namespace UnityEngine.UI
         }
 
         public bool AnyTogglesOn() { return Toggles.Any(t => t != null && t.isOn); }
-        public IEnumerable<Toggle> ActiveToggles() { return Toggles.Where(t => t != null && t.isOn); }
 
-        public void SetAllTogglesOff()
-        {
-            bool old = allowSwitchOff;
-            allowSwitchOff = true;
-            foreach (var t in Toggles.ToList()) if (t != null) t.isOn = false;
-            allowSwitchOff = old;
-        }
     }
 }

@@ -9,8 +9,8 @@ public class iAdBanner
 
 public class iAdBannerController : MonoBehaviour
 {
-	// Host/test settings: game seconds until a load is answered and how long a shown interstitial stays; false = no fill.
-	public static float LoadDelay = 1f, ShowDuration = 3f;
+	// Game seconds until a load is answered and how long a shown interstitial stays; AdsAvailable (host setting) false = no fill.
+	const float LoadDelay = 1f, ShowDuration = 3f;
 	public static bool AdsAvailable = true;
 
 	public event Action InterstitialAdDidLoadAction, InterstitialAdDidFinishAction;

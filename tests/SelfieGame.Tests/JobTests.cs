@@ -37,18 +37,13 @@ namespace SelfieGame.Tests
 		void Launch(bool offline = true, string data = null, string resources = null, string www = null, float wait = 4, params string[] before)
 		{
 			game?.Dispose();
-			UM_ShareUtility.Shares.Clear();
-			UM_GameServiceManager.UnlockedAchievements.Clear();
-			UM_GameServiceManager.SubmittedScores.Clear();
-			UM_GameServiceManager.ShownUI.Clear();
-			AndroidNotificationManager.Toasts.Clear();
 			AndroidNotificationManager.LaunchNotificationId = -1;
-			UM_NotificationController.Popups.Clear();
 			AN_PlusButton.Last = null;
 			UM_Camera.NextPickedFile = null;
 			ChartboostSDK.Chartboost.AdsAvailable = UnityEngine.Advertisements.Advertisement.AdsAvailable = iAdBannerController.AdsAvailable = true;
 			OnePF.OpenIAB.ClearTestPurchases();
 			log = "";
+			TestWorld.FreshLaunchStatics();
 			game = new Game(data ?? dir, offline, 0, resources, WelrinorLog.LoggingLevel.INFO, www);
 			Do(before);
 			Do("wait " + wait.ToString(CultureInfo.InvariantCulture));
@@ -74,6 +69,13 @@ namespace SelfieGame.Tests
 		{
 			var d = EngineHost.AllGameObjects().Select(g => g.GetComponent<WelrinorDialogUI>()).LastOrDefault(x => x != null && x.gameObject.activeInHierarchy);
 			return d == null ? "" : d.titleText.text + ": " + d.mainText.text;
+		}
+
+		// The rest of the last line of the text that holds the part, after the part.
+		static string Line(string text, string part)
+		{
+			string line = text.Split('\n').Last(l => l.Contains(part));
+			return line.Substring(line.IndexOf(part) + part.Length);
 		}
 
 		string Picture(string name, int width, int height)
@@ -150,7 +152,7 @@ namespace SelfieGame.Tests
 			Launch();
 			string output = Do("pick " + Path.Combine(dir, "notimage.txt"), "click ImportPhotoButton");
 			Assert.Contains("errorSound", output);
-			Assert.Contains("Error - Please retry", AndroidNotificationManager.Toasts);
+			Assert.Contains("[Toast] Error - Please retry", output);
 			Assert.Null(Get<Image>("Photo").sprite);
 			Do("pick " + Picture("photo.png", 64, 96), "click ImportPhotoButton", "wait 1");
 			var photo = Get<Image>("Photo").sprite;
@@ -204,7 +206,7 @@ namespace SelfieGame.Tests
 			Assert.True(Shown("FlipButton") && Shown("DeleteButton") && Shown("DoneButton"));
 			Do("drag salman 100 200", "pinch out 100", "twist 90", "click FlipButton", "wait 1");
 			var t = Go("salman [CelebrityImage]").transform;
-			Assert.Equal(new Vector2(100, 200), (Vector2)t.position);
+			Assert.Equal(new Vector2(100, 200), new Vector2(t.position.x, t.position.y));
 			Assert.Equal(1.5f, t.localScale.x, 2);
 			Assert.Equal(45f, t.localEulerAngles.z, 1);
 			Assert.Equal(180f, t.GetComponent<PhotoEditor>().foreground.transform.localEulerAngles.y, 1);
@@ -240,20 +242,16 @@ namespace SelfieGame.Tests
 			Launch();
 			// Mistake: nothing to share before a selfie.
 			Assert.Contains("Share: No screenshot", Do("click ShareButton"));
-			Assert.Empty(UM_ShareUtility.Shares);
+			Assert.DoesNotContain("[UM_ShareUtility]", log);
 			AddFreeCeleb();
-			Do("click SelfieButton", "wait 2", "click ShareSelfieButton");
-			var share = UM_ShareUtility.LastShare;
-			Assert.Equal("Share", share.Kind);
-			Assert.Contains("#SalmanKhan", share.Message);
-			Assert.Equal(share.Message, UniPasteBoard.GetClipBoardString());
-			Assert.True(File.Exists(share.ImagePath));
-			Do("click TwitterButton");
-			Assert.Equal("Twitter", UM_ShareUtility.LastShare.Kind);
-			Assert.Contains("@BeingSalmanKhan", UM_ShareUtility.LastShare.Message);
-			Do("click FacebookButton", "wait 1.5");
-			Assert.Equal("Facebook", UM_ShareUtility.LastShare.Kind);
-			Assert.Contains("#SalmanKhan", UniPasteBoard.GetClipBoardString());
+			string share = Line(Do("click SelfieButton", "wait 2", "click ShareSelfieButton"), "[UM_ShareUtility] Share");
+			Assert.Contains("#SalmanKhan", share);
+			Assert.Contains(": " + Line(log, "[UniPasteBoard] copied: ") + " | image: ", share);
+			Assert.True(File.Exists(Line(share, "image: ")));
+			Assert.Contains("@BeingSalmanKhan", Line(Do("click TwitterButton"), "[UM_ShareUtility] Twitter: "));
+			string facebook = Do("click FacebookButton", "wait 1.5");
+			Assert.Contains("[UM_ShareUtility] Facebook: ", facebook);
+			Assert.Contains("#SalmanKhan", Line(facebook, "[UniPasteBoard] copied: "));
 		}
 
 		[Fact]
@@ -281,7 +279,7 @@ namespace SelfieGame.Tests
 			int paid = Coins - before;
 			Assert.Contains(paid, new[] { 5 + SaleManager.Instance.GetBonusSaleValue(5), 50 + SaleManager.Instance.GetBonusSaleValue(50) });
 			Assert.Equal(2, (int)DeewanaLotteryManager.Instance.DeewanaLottery);
-			Assert.Contains(UM_GameServiceManager.SubmittedScores, s => s.Key == "lottery.longestrun");
+			Assert.Contains("submitted to lottery.longestrun", log);
 			Assert.False(Shown("WinPanel"));
 			for (int i = 0; i < 2; i++)
 				Do("click BonusButton", "click LotteryButton", "click Card1", "wait 8");
@@ -437,16 +435,14 @@ namespace SelfieGame.Tests
 		[Fact]
 		public void Job19_AchievementsLeaderboard_FirstTapSignsInNextShows()
 		{
-			Launch(wait: 3.5f);
+			Launch(wait: 3.3f);
 			Assert.False(LoginManager.Instance.IsConnected);
-			Do("click AchievementsButton");
-			Assert.Empty(UM_GameServiceManager.ShownUI);
-			Do("wait 1");
+			Assert.DoesNotContain("showing", Do("click AchievementsButton"));
+			Do("wait 0.6");                                                 // MainCam's own sign-in is 1.2 s after the level starts
 			Assert.True(LoginManager.Instance.IsConnected);
-			Do("click AchievementsButton", "click LeaderboardButton");
-			Assert.Equal(2, UM_GameServiceManager.ShownUI.Count);
-			Assert.Equal("achievements", UM_GameServiceManager.ShownUI[0]);
-			Assert.Contains("leaderboard", UM_GameServiceManager.ShownUI[1]);
+			string shown = Do("click AchievementsButton", "click LeaderboardButton");
+			Assert.Contains("[UM_GameServiceManager] showing achievements", shown);
+			Assert.Contains("[UM_GameServiceManager] showing leaderboard", shown);
 		}
 
 		[Fact]
@@ -478,9 +474,7 @@ namespace SelfieGame.Tests
 			Assert.False(upload.IsInteractable());
 			Do("pick " + Picture("sticker.png", 32, 32), "click UploadImportButton", "wait 1");
 			Assert.True(upload.IsInteractable());
-			Do("click UploadButton");
-			Assert.Equal("Mail", UM_ShareUtility.LastShare.Kind);
-			Assert.True(File.Exists(UM_ShareUtility.LastShare.ImagePath));
+			Assert.True(File.Exists(Line(Do("click UploadButton"), "[UM_ShareUtility] Mail to ").Split(" | image: ")[1]));
 			string www = NewDir();
 			foreach (var f in Directory.GetFiles(Path.Combine(AppContext.BaseDirectory, "GameServer", "www")))
 				File.Copy(f, Path.Combine(www, Path.GetFileName(f)));
@@ -506,8 +500,7 @@ namespace SelfieGame.Tests
 		public void Job23_Cheat_DetectorReportSendsInfoShowsNoticeAndQuits()
 		{
 			Launch();
-			Do("device cheat");
-			Assert.Contains("Quitting: Please restart", UM_NotificationController.Popups);
+			Assert.Contains("[Popup] Quitting: Please restart", Do("device cheat"));
 			Assert.Contains(File.ReadAllLines(Path.Combine(dir, "analytics.log")), l => l.Contains("Security\tOnSpeedHackDetected\tModel="));
 			Assert.False(game.HasQuit);
 			Do("wait 3.5");
@@ -523,7 +516,7 @@ namespace SelfieGame.Tests
 			Launch();
 			Assert.True(AN_PlusButton.Last.IsShown);
 			Do("device plusone");
-			Assert.Equal(1, PlayerPrefs.GetInt("PlusOneIndex"));
+			Assert.Equal(1, PlayerPrefs.GetInt("PlusOneIndex", 0));
 		}
 
 		[Fact]

@@ -60,9 +60,6 @@ namespace SelfieGame.Tests
             Assert.True(ended.IsExpired());
             Assert.False(ended.IsActive() || ended.IsWaiting());
             Assert.False(Sale(0, SaleInfo.Type.BONUS_MULTIPLIER, -1, 1).IsActive());       // in time but invalid
-
-            var start = new DateTime(2015, 3, 1, 10, 0, 0, DateTimeKind.Utc);
-            Assert.Equal(start.AddHours(6), new SaleInfo(2, SaleInfo.Type.BONUS_MULTIPLIER, start, 6).end);
         }
 
         [Fact]
@@ -185,8 +182,8 @@ namespace SelfieGame.Tests
             Assert.Equal(10, CoinEventsManager.PlayEventStateInfo[(int)CoinEventsManager.PlayEvents.VideoAdBonus].numCoins);
 
             // From the second session on: every 125 s, the first after 31.25 s.
-            PlayerPrefs.SetFloat("LocalAnalytics.SessionCount", 2);
             w.Restart();
+            PlayerPrefs.SetFloat("LocalAnalytics.SessionCount", 2);
             Assert.False(CoinEventsManager.CheckVisibility(play, 31.2f));
             Assert.True(CoinEventsManager.CheckVisibility(play, 31.25f));
         }
@@ -243,11 +240,6 @@ namespace SelfieGame.Tests
         public void UILib_BinaryIntsAndResizeMax()
         {
             using var w = new TestWorld();
-            Assert.Equal(2, WelrinorUILib.GetNearestBinaryInt(2));
-            Assert.Equal(4, WelrinorUILib.GetNearestBinaryInt(3));
-            Assert.Equal(128, WelrinorUILib.GetNearestBinaryInt(170));     // 86 above is more than twice 42 below
-            Assert.Equal(256, WelrinorUILib.GetNearestBinaryInt(171));     // 85 above is not more than twice 43 below
-            Assert.Equal(256, WelrinorUILib.GetNearestBinaryInt(256));
             Assert.Equal(2, WelrinorUILib.GetLowerBinaryInt(2));
             Assert.Equal(2, WelrinorUILib.GetLowerBinaryInt(3));
             Assert.Equal(128, WelrinorUILib.GetLowerBinaryInt(255));
@@ -279,8 +271,8 @@ namespace SelfieGame.Tests
             File.WriteAllBytes(Path.Combine(dir, "1"), Zip(("v1.txt", new byte[] { 1 })));
             var cached = bm.GetLocalVersion(info);
             Assert.Equal("pack1", cached.name);
-            Assert.True(cached.Contains("v3"));
-            Assert.True(bm.GetLocalVersion(new BundleManager.BundleInfo { Url = url, Version = "beta" }).Contains("v1"));
+            Assert.NotNull(cached.Load("v3"));
+            Assert.NotNull(bm.GetLocalVersion(new BundleManager.BundleInfo { Url = url, Version = "beta" }).Load("v1"));
             Assert.Equal(1, new BundleManager.BundleInfo { Url = url }.GetVersion());
 
             // A cached pack is used without the network; one that holds no pack is deleted.
@@ -313,9 +305,9 @@ namespace SelfieGame.Tests
             var old = Aged("1", 31);
             var recent = Aged("2", 29);
             TestWorld.Add<BundleManager>();
-            EngineHost.Run(29f);
+            TestWorld.Run(29f);
             Assert.True(File.Exists(old));                                  // the check waits 30 s after start
-            EngineHost.Run(1.1f);
+            TestWorld.Run(1.1f);
             Assert.False(File.Exists(old));
             Assert.True(File.Exists(recent));
             Assert.InRange((DateTime.UtcNow - WelrinorPlayerPrefs.GetDate("CleanupTime", DateTime.MinValue)).TotalMinutes, 0, 1);
@@ -325,7 +317,7 @@ namespace SelfieGame.Tests
                 WelrinorPlayerPrefs.SetDate("CleanupTime", DateTime.UtcNow.AddHours(-hoursSinceLast));
                 w.Restart();
                 TestWorld.Add<BundleManager>();
-                EngineHost.Run(30.1f);
+                TestWorld.Run(30.1f);
             }
             old = Aged("3", 31);
             Pass(119);

@@ -20,15 +20,23 @@ namespace SelfieGame.Tests
             Restart();
         }
 
-        // As after an app restart: objects gone, PlayerPrefs read again from the same folder, and the
-        // game's static state that a world reset leaves behind (sales, timers, store subscribers) fresh.
+        // As after an app restart: the app quits (its objects destroyed, so they unsubscribe), PlayerPrefs are read
+        // again from the same folder, and the game's static state is fresh.
         public void Restart()
         {
+            if (!EngineHost.HasQuit) EngineHost.Quit();
             EngineHost.Reset(Dir);
+            FreshLaunchStatics();
+        }
+
+        // A launch starts as a new process does (tests run several games in one): not quitting, the lazily built
+        // coin event tables and the list of active sales empty.
+        public static void FreshLaunchStatics()
+        {
             SetStatic(typeof(CoinEventsManager).Assembly.GetType("Welrinor.WelrinorSingletonState"), "quitting", false);
-            Host.Game.FreshLaunchStatics();
-            foreach (var f in typeof(OnePF.OpenIABEventManager).GetFields(BindingFlags.Static | BindingFlags.NonPublic))
-                if (typeof(Delegate).IsAssignableFrom(f.FieldType)) f.SetValue(null, null);
+            foreach (var name in new[] { "playEventState", "purchaseIncreasingEventInfo", "bonusEventInfo" })
+                SetStatic(typeof(CoinEventsManager), name, null);
+            ((System.Collections.IList)typeof(Welrinor.DailySale).GetField("sales", BindingFlags.Static | BindingFlags.NonPublic).GetValue(null)).Clear();
         }
 
         public static void SetStatic(Type t, string field, object value) =>
@@ -45,12 +53,16 @@ namespace SelfieGame.Tests
 
         public static void Steps(int frames) { for (int i = 0; i < frames; i++) EngineHost.Step(); }
 
+        // Steps until that much game time has passed.
+        public static void Run(float seconds) { float end = Time.unscaledTime + seconds - 0.0001f; do EngineHost.Step(); while (Time.unscaledTime < end); }
+
         public bool Logged(string part) => Log.Any(l => l.Contains(part));
 
         void Collect(string line) { lock (Log) Log.Add(line); }
 
         public void Dispose()
         {
+            if (!EngineHost.HasQuit) EngineHost.Quit();
             EngineHost.Logged -= Collect;
             try { Directory.Delete(Dir, true); } catch (IOException) { }
         }
