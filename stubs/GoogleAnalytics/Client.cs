@@ -1,6 +1,4 @@
 // Stand-in for the Google Analytics plug-in (GoogleAnalytics.Client): hits are recorded (log line + persistentDataPath/analytics.log), nothing is sent. Not the real plug-in.
-using System;
-using System.IO;
 using UnityEngine;
 
 namespace GoogleAnalytics
@@ -26,11 +24,7 @@ namespace GoogleAnalytics
 		{
 			string line = hit + "\t" + string.Join("\t", fields);
 			Debug.Log("[GoogleAnalytics stand-in] " + line);
-			string dir = Application.persistentDataPath;
-			if (string.IsNullOrEmpty(dir))
-				return;
-			Directory.CreateDirectory(dir);
-			File.AppendAllText(Path.Combine(dir, "analytics.log"), DateTime.UtcNow.ToString("o") + "\t" + line + Environment.NewLine);
+			EngineHost.AppendRecord("analytics.log", line);
 		}
 	}
 }

@@ -1,7 +1,6 @@
 // Stand-in for the Parse SDK (Parse): ParseObject and ParseAnalytics record what they would send (log line + persistentDataPath/parse.log); there is no Parse server. Not the real SDK.
 using System;
 using System.Collections.Generic;
-using System.IO;
 using System.Linq;
 using System.Threading.Tasks;
 using UnityEngine;
@@ -58,11 +57,7 @@ namespace Parse
 		internal static void Write(string line)
 		{
 			Debug.Log("[Parse stand-in] " + line);
-			string dir = Application.persistentDataPath;
-			if (string.IsNullOrEmpty(dir))
-				return;
-			Directory.CreateDirectory(dir);
-			File.AppendAllText(Path.Combine(dir, "parse.log"), DateTime.UtcNow.ToString("o") + "\t" + line + Environment.NewLine);
+			EngineHost.AppendRecord("parse.log", line);
 		}
 	}
 }

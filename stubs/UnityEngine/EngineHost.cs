@@ -47,6 +47,13 @@ public static class EngineHost
     public static void PressBack() => Input.s_BackPending = true;
     public static IEnumerable<GameObject> AllGameObjects() => Engine.s_Objects.Where(g => !g.m_Destroyed).ToArray();
     internal static void RaiseLogged(string line) => Logged?.Invoke(line);
+    // For the service stand-ins: appends a timestamped line to persistentDataPath/fileName (their record of what was sent).
+    internal static void AppendRecord(string fileName, string line)
+    {
+        if (string.IsNullOrEmpty(s_DataPath)) return;
+        Directory.CreateDirectory(s_DataPath);
+        File.AppendAllText(Path.Combine(s_DataPath, fileName), DateTime.UtcNow.ToString("o") + "\t" + line + Environment.NewLine);
+    }
 }
 
 internal static class Engine
