@@ -109,12 +109,13 @@ namespace Host
 			photo.GetComponent<AspectRatioFitter>().aspectMode = AspectRatioFitter.AspectMode.FitInParent;
 			var cutouts = Make("CelebrityImages", draw);
 			var frame = Img("Frame", draw, "frame1", false);
-			C<SetTargetAspectRatio>(frame.gameObject).targetImage = photo;
+			var frameRatio = C<SetTargetAspectRatio>(frame.gameObject);
+			frameRatio.targetImage = photo;
 			frame.GetComponent<AspectRatioFitter>().aspectMode = AspectRatioFitter.AspectMode.FitInParent;
 			var watermark = Off(Img("Watermark", draw, "watermark").gameObject);
 			var footer = Make("Footer", draw);
 			var import = Btn("ImportPhotoButton", footer, "Photo");
-			var importPhoto = Set(C<ImportPhoto>(import.gameObject), "imageToSet", photo, "importButtonToDisable", import, "framePhotoRatio", frame.GetComponent<SetTargetAspectRatio>());
+			var importPhoto = Set(C<ImportPhoto>(import.gameObject), "imageToSet", photo, "importButtonToDisable", import, "framePhotoRatio", frameRatio);
 			Wire(import.onClick, importPhoto, "ImportFromGallery");
 			Btn("CameraButton", footer, "Camera", importPhoto, "ImportFromCamera");
 			Btn("CelebrityButton", footer, "Celebrity", celebPanel, "SetActive", true, draw, "SetActive", false, audio, "PlaneOpen");

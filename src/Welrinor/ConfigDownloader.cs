@@ -48,12 +48,13 @@ namespace Welrinor
 
 				public static bool CanShowInterstitial(INTERSTITIAL_THRESHOLD kind)
 				{
-					if (Thresholds[(int)kind] <= 0)
+					int threshold = Thresholds[(int)kind];
+					if (threshold <= 0)
 						return false;
 					string key = "InterstitialCount" + kind;
 					int count = PlayerPrefs.GetInt(key, 0) + 1;
-					PlayerPrefs.SetInt(key, count < Thresholds[(int)kind] ? count : 0);
-					return count >= Thresholds[(int)kind];
+					PlayerPrefs.SetInt(key, count < threshold ? count : 0);
+					return count >= threshold;
 				}
 			}
 

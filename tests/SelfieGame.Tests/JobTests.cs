@@ -247,7 +247,7 @@ namespace SelfieGame.Tests
 			string share = Line(Do("click SelfieButton", "wait 2", "click ShareSelfieButton"), "[UM_ShareUtility] Share");
 			Assert.Contains("#SalmanKhan", share);
 			Assert.Contains(": " + Line(log, "[UniPasteBoard] copied: ") + " | image: ", share);
-			Assert.True(File.Exists(Line(share, "image: ")));
+			Assert.True(File.Exists(Line(share, " | image: ")));
 			Assert.Contains("@BeingSalmanKhan", Line(Do("click TwitterButton"), "[UM_ShareUtility] Twitter: "));
 			string facebook = Do("click FacebookButton", "wait 1.5");
 			Assert.Contains("[UM_ShareUtility] Facebook: ", facebook);
@@ -474,7 +474,7 @@ namespace SelfieGame.Tests
 			Assert.False(upload.IsInteractable());
 			Do("pick " + Picture("sticker.png", 32, 32), "click UploadImportButton", "wait 1");
 			Assert.True(upload.IsInteractable());
-			Assert.True(File.Exists(Line(Do("click UploadButton"), "[UM_ShareUtility] Mail to ").Split(" | image: ")[1]));
+			Assert.True(File.Exists(Line(Line(Do("click UploadButton"), "[UM_ShareUtility] Mail to "), " | image: ")));
 			string www = NewDir();
 			foreach (var f in Directory.GetFiles(Path.Combine(AppContext.BaseDirectory, "GameServer", "www")))
 				File.Copy(f, Path.Combine(www, Path.GetFileName(f)));
