@@ -54,13 +54,15 @@ public class CelebrityIcon : MonoBehaviour {
 	}
 
 	/// <summary>
-	/// Starts from no discount; only the first matching active sale applies.
+	/// Undoes a discount that was applied; only the first matching active sale applies.
 	/// </summary>
 	public void HandleActiveSalesUpdated ()
 	{
-		finalPrice = CelebrityIconInfo.PriceCategory.NONE;
-		saleImage.SetActive(false);
-		backgroundImage.sprite = WelrinorSingletonScene<PopulateCelebIconGrid>.Instance.GetBgSprite(ActualPrice);
+		if(finalPrice != CelebrityIconInfo.PriceCategory.NONE) {
+			finalPrice = CelebrityIconInfo.PriceCategory.NONE;
+			saleImage.SetActive(false);
+			backgroundImage.sprite = WelrinorSingletonScene<PopulateCelebIconGrid>.Instance.GetBgSprite(ActualPrice);
+		}
 		foreach(var sale in DailySale.GetActiveSale(DailySale.SaleInfo.Type.ITEM_DISCOUNT)) {
 			if(sale.itemDiscountInfo.itemId == celebrityIconInfo.id) {
 				finalPrice = sale.itemDiscountInfo.discountedPrice;

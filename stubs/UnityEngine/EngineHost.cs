@@ -36,7 +36,6 @@ public static class EngineHost
     public static void RegisterLevel(string name, Action build) => Engine.s_Levels[name] = build;
     public static void LoadLevel(string name) => Engine.DoLoad(name);
     public static void Step() => Engine.Step();
-    // Steps until that much unscaled game time passed (so it also ends while timeScale is 0).
     public static void Pause(bool paused) => Engine.Broadcast("OnApplicationPause", paused);
     public static void Quit()
     {
