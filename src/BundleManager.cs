@@ -76,7 +76,9 @@ public class BundleManager : WelrinorSingleton<BundleManager> {
                 WelrinorLog.Error("Please initialize either: " + ToString());
                 return null;
             }
-            return WelrinorSingleton<BundleManager>.Instance.GetInnerBundleFromParent(origDownloadedBundle);
+            AssetBundle innerBundle = WelrinorSingleton<BundleManager>.Instance.GetInnerBundleFromParent(origDownloadedBundle);
+            origDownloadedBundle.Unload(true);
+            return innerBundle;
         }
 
         public override string ToString() {
@@ -166,6 +168,9 @@ public class BundleManager : WelrinorSingleton<BundleManager> {
 			try
 			{
 				deployedBundle = AssetBundle.CreateFromMemoryImmediate(File.ReadAllBytes(filePath));
+				if(deployedBundle == null) {
+					return null;
+				}
                 deployedBundle.name = bundleInfo.GetName();
 				WelrinorLog.Info("[BundleManager] Loaded local cached bundle: " + bundleInfo);
 				return deployedBundle;
@@ -263,11 +268,10 @@ public class BundleManager : WelrinorSingleton<BundleManager> {
                 }
                 else {
                     bundleDownload.assetBundle.name = bundleInfo.GetName();
-                    BundleDownloaded(bundleDownload.assetBundle, bundleInfo);
-
-                    // The raw outer bundle bytes are written after use, so the next launch loads
-                    // them from disk.
+                    // The raw outer bundle bytes are written before use, so the next launch loads
+                    // them from disk, and a bundle that cannot be used has its file deleted again.
                     File.WriteAllBytes(filePath, bundleDownload.bytes);
+                    BundleDownloaded(bundleDownload.assetBundle, bundleInfo);
                 }
 
                 bundleDownload.Dispose();
@@ -287,6 +291,9 @@ public class BundleManager : WelrinorSingleton<BundleManager> {
                 WelrinorLog.Error("Bundle " + (bundle != null ? bundle.name : bundleInfo.GetName()) + " corrupted. Deleting file: " + GetPersistentFilePath(bundleInfo));
                 File.Delete(GetPersistentFilePath(bundleInfo));
             }
+        }
+        else {
+            downloadedList.Add(bundleInfo);
         }
         Reset();
     }
@@ -339,6 +346,9 @@ public class BundleManager : WelrinorSingleton<BundleManager> {
     public bool UseDownloadedBundle(AssetBundle parentDownloadedBundle, BundleRef bundleRef) {
         AssetBundle downloadedBundle = GetInnerBundleFromParent(parentDownloadedBundle);
         if(downloadedBundle == null) {
+            if(parentDownloadedBundle != null) {
+                parentDownloadedBundle.Unload(true);
+            }
             return false;
         }
         WelrinorSingletonScene<PopulateCelebIconGrid>.Instance.SpawnObjects(null, downloadedBundle, bundleRef);

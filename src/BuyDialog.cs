@@ -35,6 +35,10 @@ public class BuyDialog : WelrinorSingleton<BuyDialog> {
             WelrinorLog.Error(gameObject.name + " : Invalid sku:" + itemSku);
             return;
         }
+        if(skipDialog) {
+            WelrinorSingletonSafe<OpenIABListener>.Instance.PurchaseItem(item.sku);
+            return;
+        }
 
         string price = item.GetPriceDisplayString();
         string text = "Get gifts";

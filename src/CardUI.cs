@@ -94,7 +94,7 @@ public class CardUI : WelrinorButtonBase {
         }
         else {
             yield return new WaitForSeconds(0.5f * animationTime);
-            virtualCardToRotate.transform.rotation = Quaternion.Euler(new Vector3(virtualCardToRotate.transform.rotation.x, 180f, virtualCardToRotate.transform.rotation.z));
+            virtualCardToRotate.transform.rotation = Quaternion.Euler(new Vector3(virtualCardToRotate.transform.rotation.eulerAngles.x, 180f, virtualCardToRotate.transform.rotation.eulerAngles.z));
         }
         backImageGroup.alpha = 0f;
         valueImageGroup.alpha = 1f;
@@ -110,7 +110,7 @@ public class CardUI : WelrinorButtonBase {
         }
         else {
             yield return new WaitForSeconds(0.5f * animationTime);
-            virtualCardToRotate.transform.rotation = Quaternion.Euler(new Vector3(virtualCardToRotate.transform.rotation.x, 0f, virtualCardToRotate.transform.rotation.z));
+            virtualCardToRotate.transform.rotation = Quaternion.Euler(new Vector3(virtualCardToRotate.transform.rotation.eulerAngles.x, 0f, virtualCardToRotate.transform.rotation.eulerAngles.z));
         }
         backImageGroup.alpha = 1f;
         valueImageGroup.alpha = 0f;

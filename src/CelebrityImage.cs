@@ -14,7 +14,7 @@ public class CelebrityImage : MonoBehaviour
 	Color deleteColor = new UnityEngine.Color(.7058824f, .09803922f, .02745098f, 1);
 	Color flipColor = new UnityEngine.Color(.39215687f, .39215687f, .5882353f, 1);
     /// <summary>
-    /// On any failure the component is destroyed and its fields stay unset.
+    /// On any failure the cut-out's GameObject is destroyed and its fields stay unset.
     /// </summary>
     public void Initialize(CelebrityIconInfo celebrityIconInfo, Sprite fullImageSprite) {
         if(celebrityIconInfo == null) {
@@ -68,7 +68,7 @@ public class CelebrityImage : MonoBehaviour
 
     void BadError(string error) {
         WelrinorLog.Error("CelebrityImage.Error:" +  error);
-        // Destroys only this component, not its GameObject.
-        Destroy(this);
+        // Destroys the whole cut-out, so no empty image stays in the photo.
+        Destroy(gameObject);
     }
 }

@@ -47,7 +47,7 @@ public class CelebrityManager : WelrinorSingletonSafe<CelebrityManager> {
 		celeb.name			= info.id + " [CelebrityImage]";
 		celeb.transform.SetParent(celebrityImageParent.transform, false);
 		celeb.transform.SetAsLastSibling();
-		// Initialize may destroy the component if GetFullImage returns null.
+		// Initialize may destroy the cut-out if GetFullImage returns null.
 		celeb.GetComponent<CelebrityImage>().Initialize(info, celebrityIcon.GetFullImage());
 		
 		if(WelrinorSingletonSafe<AudioManager>.HasInstance) {

@@ -79,8 +79,10 @@ public class ImportPhoto : WelrinorEventsBehaviour {
         if ( result != null && result.image != null && result.IsSucceeded )
         {
             WelrinorLog.Info (  "Success-Image is picked" );
-            // Only the last picked texture is kept; the previous one is destroyed before replacing
-            // it.
+            // Only the last picked texture is kept; the previous one and its sprite are destroyed
+            // before replacing them.
+            if ( toDestroy != null)
+                Destroy( imageToSet.sprite);
             CleanTexture();
             toDestroy = result.image;
             imageToSet.sprite = WelrinorUILib.spriteFromTexture2d( result.image);

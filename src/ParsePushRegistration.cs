@@ -13,6 +13,12 @@ public class ParsePushRegistration : MonoBehaviour
 		SA_Singleton<UM_NotificationController>.instance.OnPushIdLoaded += HandleOnPushIdLoaded;
 		SA_Singleton<UM_NotificationController>.instance.RetrieveDevicePushId();
 	}
+
+	void OnDestroy ()
+	{
+		if (SA_Singleton<UM_NotificationController>.HasInstance)
+			SA_Singleton<UM_NotificationController>.instance.OnPushIdLoaded -= HandleOnPushIdLoaded;
+	}
 	
 	/// <summary>
 	/// Registration only continues on success; a failure is logged and nothing is saved.

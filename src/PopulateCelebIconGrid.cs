@@ -160,10 +160,11 @@ public class PopulateCelebIconGrid : WelrinorSingletonScene<PopulateCelebIconGri
             CelebrityIcon iconScript = null;
 
             // An id already in the dict reuses its existing icon object, so a later load
-            // overwrites that icon's info and sprites instead of adding a second icon.
+            // overwrites that icon's info, sprites and price parent instead of adding a second icon.
             if (celebrityIconDict.ContainsKey(labelInfo.id))
             {
                 iconScript = celebrityIconDict[labelInfo.id];
+                iconScript.transform.SetParent( GetIconParent(labelInfo) , false );
             }
             else
             {

@@ -13,7 +13,7 @@ public class RemoteAnalytics : Welrinor.WelrinorSingleton<RemoteAnalytics> {
 
 		Welrinor.WelrinorSingleton<Welrinor.WelrinorQuick>.Instance.Execute (ParseAnalytics.TrackAppOpenedAsync (),
 			delegate(Task t) {
-				if (t.IsCompleted) {
+				if (t.IsCompleted && !t.IsFaulted && !t.IsCanceled) {
 					WelrinorLog.Info ("ParseAnalytics tracked successfully");
 				} else {
 					WelrinorLog.Info ("ParseAnalytics failed to start : " + t.IsFaulted + " , " + t.IsCanceled);	

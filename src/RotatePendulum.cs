@@ -21,10 +21,10 @@ public class RotatePendulum : MonoBehaviour
 	{
 		switch (rotationAxis) {
 		case RotationAxis.Y:
-			initialAngle = transform.rotation.y;
+			initialAngle = transform.rotation.eulerAngles.y;
 			break;
 		case RotationAxis.Z:
-			initialAngle = transform.rotation.z;
+			initialAngle = transform.rotation.eulerAngles.z;
 			break;
 		}
 		angleTilt = 0;
@@ -70,10 +70,10 @@ public class RotatePendulum : MonoBehaviour
 
 		switch (rotationAxis) {
 		case RotationAxis.Y:
-			transform.rotation = Quaternion.Euler (transform.rotation.x, (initialAngle + angleTilt), transform.rotation.z);
+			transform.rotation = Quaternion.Euler (transform.rotation.eulerAngles.x, (initialAngle + angleTilt), transform.rotation.eulerAngles.z);
 			break;
 		case RotationAxis.Z:
-			transform.rotation = Quaternion.Euler (transform.rotation.x, transform.rotation.y, (initialAngle + angleTilt));
+			transform.rotation = Quaternion.Euler (transform.rotation.eulerAngles.x, transform.rotation.eulerAngles.y, (initialAngle + angleTilt));
 			break;
 		}
 		

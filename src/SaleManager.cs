@@ -155,8 +155,9 @@ public class SaleManager : WelrinorSingletonScene<SaleManager>
 		ObscuredPrefs.SetString(PlayerPrefsKey.SALE_KEY, WelrinorXmlSerializer.Serialize(allSales.ToArray()));
 	}
 
-	void Destroy()
+	void OnDestroy()
 	{
+		base.OnDestroy();
 		if (WelrinorSingleton<ConfigDownloader>.HasInstance)
 		{
 			WelrinorSingleton<ConfigDownloader>.Instance.ConfigDownloaded -= HandleConfigDownloaded;

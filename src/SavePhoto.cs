@@ -96,6 +96,12 @@ public class SavePhoto : MonoBehaviour
 
 	public void ClickPhotoPressed()
 	{
+		// A click during a capture adds no handler, so the running capture stays the only one.
+		if (isScreenshotting)
+		{
+			WelrinorLog.Warn("Ignoring click photo as waiting for previous screenshot..");
+			return;
+		}
 		Screenshot.ScreenCapturedDelegate origScreenCaptured = null;
 		origScreenCaptured = (Texture2D screenCapture) =>
 		{

@@ -30,6 +30,7 @@ public class SelfieController : WelrinorSingletonSafe<SelfieController>
 		if (!savePhoto.isScreenshotting)
 		{
 			WelrinorLog.Dbg("Selected photo:" + selectedPhoto.gameObject.name);
+			bool firstSelection = this.selectedPhoto == null;
 			this.selectedPhoto = selectedPhoto;
 			// Moving it to the last sibling draws the selected cut-out above the others.
 			this.selectedPhoto.transform.SetAsLastSibling();
@@ -40,8 +41,9 @@ public class SelfieController : WelrinorSingletonSafe<SelfieController>
 			playModeGameObject.SetActive(false);
             playModeCoinUI.SetActive(false);
             playModeHelpPanel.SetActive(false);
-            // The header help state is remembered here and restored by DeSelect.
-            headerHelpPrevState = headerHelpPanel.activeSelf;
+            // The header help state is remembered on the first selection and restored by DeSelect.
+            if (firstSelection)
+                headerHelpPrevState = headerHelpPanel.activeSelf;
             headerHelpPanel.SetActive(false);
 
             WelrinorSingletonScene<HelpPanelUI>.Instance.ResizeFace();

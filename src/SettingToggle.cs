@@ -35,11 +35,11 @@ public class SettingToggle : MonoBehaviour {
 	
 	void OnEnable()
 	{
-		// The listener is added before isOn is set, so if the stored value changes isOn, it is
-		// written back and the toggle sound plays.
-		toggle.onValueChanged.AddListener(ToggleValueChanged);
-		
+		// isOn is set before the listener is added, so showing the stored value writes nothing
+		// back and plays no toggle sound.
 		toggle.isOn = GetInitialValue();	
+		
+		toggle.onValueChanged.AddListener(ToggleValueChanged);
 	}
 
 	void OnDisable()

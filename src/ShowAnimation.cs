@@ -94,7 +94,15 @@ public class ShowAnimation : MonoBehaviour
 		else
 		{
 			closeStart.Invoke();
+			if (closeStartAction != null)
+			{
+				closeStartAction();
+			}
 			closeComplete.Invoke();
+			if (closeCompleteAction != null)
+			{
+				closeCompleteAction();
+			}
 		}
 	}
 

@@ -137,12 +137,24 @@ namespace SelfieGame.Tests
 			Assert.Contains("Loading assetbundle from Persistent cache", log);
 			Do("click CelebrityButton", "toggle Tab_Gold on");
 			Assert.Contains(Go("Grid_Gold").GetComponentsInChildren<CelebrityIcon>(), i => i.celebrityIconInfo.id == "anushka");
+			// A corrupt cached pack is deleted, so the launch after downloads it again.
+			File.WriteAllText(Path.Combine(dir, "CelebrityBundles", "android_more", "1"), "corrupt");
+			Launch(offline: false, wait: 5);
+			Launch(offline: false, wait: 5);
+			Do("click CelebrityButton", "toggle Tab_Gold on");
+			Assert.Contains(Go("Grid_Gold").GetComponentsInChildren<CelebrityIcon>(), i => i.celebrityIconInfo.id == "anushka");
 			// Mistake: offline on a build without its default pack, so under 10 faces.
 			string empty = NewDir();
 			Launch(data: NewDir(), resources: empty);
 			Do("click CelebrityButton");
 			Assert.StartsWith("No Internet:", Dialog());
 			Assert.Contains("Config download failed", Do("click Retry"));
+			// Online, Retry fetches the config again; the pack it names is not processed twice.
+			Launch(offline: false, data: NewDir(), resources: empty, wait: 5);
+			Do("click CelebrityButton");
+			string retried = Do("click Retry", "wait 3");
+			Assert.Contains("Config downloaded and kept", retried);
+			Assert.DoesNotContain("[BundleManager] Loading assetbundle", retried);
 		}
 
 		[Fact]
@@ -234,6 +246,13 @@ namespace SelfieGame.Tests
 			Assert.Single(Directory.GetFiles(gallery, "*.png"));
 			Do("click SaveButton", "wait 0.5");
 			Assert.Equal(2, Directory.GetFiles(gallery, "*.png").Length);
+			// Two presses in one frame take one capture, which is then saved.
+			Do("click CloseScreenshotButton");
+			var selfie = Get<Button>("SelfieButton");
+			selfie.onClick.Invoke();
+			selfie.onClick.Invoke();
+			Do("wait 2", "click SaveButton", "wait 0.5");
+			Assert.Equal(3, Directory.GetFiles(gallery, "*.png").Length);
 		}
 
 		[Fact]
