@@ -125,9 +125,10 @@ namespace Welrinor
 				}
 				else if (saleType == Type.ITEM_DISCOUNT && itemDiscountInfo!=null && !string.IsNullOrEmpty(itemDiscountInfo.itemId) )
 				{
-					// Unlike NotificationTitle, this path has no null check on celeb.
+					// A celebrity the grid does not know gets no icon, as below.
 					CelebrityIconInfo celeb = PopulateCelebIconGrid.Instance.GetFromId(itemDiscountInfo.itemId);
-					return BSLocalNotifications.Instance.GetNotificationLargeIconCeleb(celeb.celebrityId);
+					if (celeb != null)
+						return BSLocalNotifications.Instance.GetNotificationLargeIconCeleb(celeb.celebrityId);
 					
 				}
 				WelrinorLog.Info("NotificationLargeIcon: No icon specified: " + ToString());

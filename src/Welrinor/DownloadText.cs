@@ -28,6 +28,7 @@ namespace Welrinor {
 			var error = !String.IsNullOrEmpty (www.error);
 			if (TextDownloaded != null)
 				TextDownloaded(error, error ? www.error : www.text);
+			www.Dispose();
 		}
 	}
 }

@@ -176,7 +176,7 @@ namespace Welrinor {
 		}
 		
 		public float GetAverageSessionTime() {
-			return getEvent(ProfilerEventType.TOTAL_PLAY_TIME).value / getEvent(ProfilerEventType.SESSION_COUNT).value;
+			return getEvent(ProfilerEventType.TOTAL_PLAY_TIME).value / Mathf.Max(1f, getEvent(ProfilerEventType.SESSION_COUNT).value);
 		}
 		
 		public int GetTotalTimeEveryplayVideoShared() {

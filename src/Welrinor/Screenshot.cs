@@ -57,6 +57,10 @@ namespace Welrinor
                 // afterwards.
                 ScreenCaptured(tex);
             }
+            else
+            {
+                Destroy(tex);
+            }
         }
 
 

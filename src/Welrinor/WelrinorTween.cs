@@ -44,6 +44,8 @@ namespace Welrinor {
 		}
 
 		//CROSSFADE
+		IEnumerator crossFade;
+
 		IEnumerator CrossFadeAlphaCoroutine (CanvasGroup cg, float targetAlpha, float time)
 		{
 			float start = Time.time;
@@ -65,7 +67,8 @@ namespace Welrinor {
 		{
 			if (cg != null) {
 				Stop ();
-				StartCoroutine (CrossFadeAlphaCoroutine (cg, target, time));
+				crossFade = CrossFadeAlphaCoroutine (cg, target, time);
+				StartCoroutine (crossFade);
 			}
 		}
 
@@ -92,7 +95,8 @@ namespace Welrinor {
 
 		public void Stop ()
 		{
-			StopCoroutine ("CrossFadeAlphaCoroutine");
+			if (crossFade != null)
+				StopCoroutine (crossFade);
 		}
 	}
 }

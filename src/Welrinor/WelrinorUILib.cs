@@ -15,9 +15,9 @@ namespace Welrinor
 
 		public static Sprite spriteFromTexture2dBinary (Texture2D image) 
 		{
-			// The rect size is the nearest power of two per axis. For example, a width of 200
-			// becomes 256.
-			Sprite sprite = Sprite.Create (image, new Rect (0, 0, GetNearestBinaryInt(image.width), GetNearestBinaryInt(image.height)), Vector2.zero, 100.0f);
+			// The rect size is the nearest power of two per axis, kept within the texture. For
+			// example, a width of 300 becomes 256, and 200 stays 200 as 256 would pass its edge.
+			Sprite sprite = Sprite.Create (image, new Rect (0, 0, Mathf.Min(image.width, GetNearestBinaryInt(image.width)), Mathf.Min(image.height, GetNearestBinaryInt(image.height))), Vector2.zero, 100.0f);
 			return sprite;
 		}
 

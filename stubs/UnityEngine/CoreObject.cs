@@ -187,6 +187,7 @@ public class MonoBehaviour : Behaviour
     }
     // As Unity: a name stops only coroutines started by that name.
     public void StopCoroutine(string methodName) => Engine.StopCoroutines(c => (object)c.m_Owner == this && c.m_Method == methodName);
+    public void StopCoroutine(IEnumerator routine) => Engine.StopCoroutines(c => (object)c.m_Owner == this && c.m_Root == routine);
     public void StopAllCoroutines() => Engine.StopCoroutines(c => (object)c.m_Owner == this);
     public void Invoke(string methodName, float time) => Engine.s_Invokes.Add(new Engine.Invocation { owner = this, method = methodName, time = Time.time + time });
     public void CancelInvoke() => Engine.s_Invokes.RemoveAll(i => i.owner == (object)this);
